@@ -1,0 +1,7 @@
+namespace GarriTec.Data.DataEngine
+{
+    public interface IUnitConversionExpression
+    {
+        double ConvertData( double value );
+    }
+}
