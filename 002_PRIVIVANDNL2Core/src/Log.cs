@@ -35,115 +35,115 @@ namespace PRIVIVAN.DNL2.Core
         /// Each overload picks a PRIVIVANLogInfo constructor of the same shape, and that choice
         /// fixes the NLog call made later in LogInfo.
         /// </summary>
-        public void Log<T>(LogLevel level, T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo (Name, level, value ) ); }
-        public void Log<T>(LogLevel level, IFormatProvider formatProvider, T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, level, formatProvider, value ) ); }
+        public void Log<T>(LogLevel level, T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo (Name, level, value ) ); }
+        public void Log<T>(LogLevel level, IFormatProvider formatProvider, T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, level, formatProvider, value ) ); }
         /// <summary>
         /// The generator runs later on the writer thread, not on the caller's thread, so anything
         /// it reads may have changed by then.
         /// </summary>
-        public void Log(LogLevel level, LogMessageGenerator messageFunc) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, level, messageFunc ) ); }
-        public void LogException(LogLevel level, [Localizable(false)] string message, Exception exception) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, message, exception ) ); }
-        public void Log(LogLevel level, IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, formatProvider, message, args ) ); }
-        public void Log(LogLevel level, [Localizable(false)] string message) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, message ) ); }
+        public void Log(LogLevel level, LogMessageGenerator messageFunc) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, level, messageFunc ) ); }
+        public void LogException(LogLevel level, [Localizable(false)] string message, Exception exception) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, message, exception ) ); }
+        public void Log(LogLevel level, IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, formatProvider, message, args ) ); }
+        public void Log(LogLevel level, [Localizable(false)] string message) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, message ) ); }
         /// <summary>
         /// The args array is kept in the queued entry and formatted later, so a caller that changes
         /// the array or the objects in it after this call changes what gets written.
         /// </summary>
-        public void Log(LogLevel level, [Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, message, args ) ); }
-        public void Log<TArgument>(LogLevel level, IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, formatProvider, message, argument ) ); }
-        public void Log<TArgument>(LogLevel level, [Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, message, argument ) ); }
-        public void Log<TArgument1, TArgument2>(LogLevel level, IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, level, formatProvider, message, argument1, argument2 ) ); }
-        public void Log<TArgument1, TArgument2>(LogLevel level, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, level, message, argument1, argument2)); }
-        public void Log<TArgument1, TArgument2, TArgument3>(LogLevel level, IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, level, formatProvider, message, argument1, argument2, argument3)); }
-        public void Log<TArgument1, TArgument2, TArgument3>(LogLevel level, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, level, message, argument1, argument2, argument3)); }
+        public void Log(LogLevel level, [Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, message, args ) ); }
+        public void Log<TArgument>(LogLevel level, IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, formatProvider, message, argument ) ); }
+        public void Log<TArgument>(LogLevel level, [Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo ( Name, level, message, argument ) ); }
+        public void Log<TArgument1, TArgument2>(LogLevel level, IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, level, formatProvider, message, argument1, argument2 ) ); }
+        public void Log<TArgument1, TArgument2>(LogLevel level, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, level, message, argument1, argument2)); }
+        public void Log<TArgument1, TArgument2, TArgument3>(LogLevel level, IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, level, formatProvider, message, argument1, argument2, argument3)); }
+        public void Log<TArgument1, TArgument2, TArgument3>(LogLevel level, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, level, message, argument1, argument2, argument3)); }
 
         /// <summary>
         /// The level methods below repeat the Log overloads with a fixed level: Trace, Debug, Info,
         /// Warn, Error and Fatal.
         /// </summary>
-        public void Trace<T>(T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Trace, value ) ); }
-        public void Trace<T>(IFormatProvider formatProvider, T value) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, value)); }
-        public void Trace(LogMessageGenerator messageFunc) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, messageFunc)); }
-        public void TraceException([Localizable(false)] string message, Exception exception) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, exception)); }
-        public void Trace(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, message, args)); }
-        public void Trace([Localizable(false)] string message) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message)); }
-        public void Trace([Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, args)); }
-        public void Trace<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, message, argument) ); }
-        public void Trace<TArgument>([Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, argument)); }
-        public void Trace<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, message, argument1, argument2) ); }
-        public void Trace<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, argument1, argument2)); }
-        public void Trace<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, message, argument1, argument2, argument3)); }
-        public void Trace<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, argument1, argument2, argument3)); }
+        public void Trace<T>(T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Trace, value ) ); }
+        public void Trace<T>(IFormatProvider formatProvider, T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, value)); }
+        public void Trace(LogMessageGenerator messageFunc) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, messageFunc)); }
+        public void TraceException([Localizable(false)] string message, Exception exception) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, exception)); }
+        public void Trace(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, message, args)); }
+        public void Trace([Localizable(false)] string message) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message)); }
+        public void Trace([Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, args)); }
+        public void Trace<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, message, argument) ); }
+        public void Trace<TArgument>([Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, argument)); }
+        public void Trace<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, message, argument1, argument2) ); }
+        public void Trace<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, argument1, argument2)); }
+        public void Trace<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, formatProvider, message, argument1, argument2, argument3)); }
+        public void Trace<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Trace, message, argument1, argument2, argument3)); }
         
-        public void Debug<T>(T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Debug, value ) ); }
-        public void Debug<T>(IFormatProvider formatProvider, T value) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, value)); }
-        public void Debug(LogMessageGenerator messageFunc) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, messageFunc)); }
-        public void DebugException([Localizable(false)] string message, Exception exception) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, exception)); }
-        public void Debug(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, message, args)); }
-        public void Debug([Localizable(false)] string message) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message)); }
-        public void Debug([Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, args)); }
-        public void Debug<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, message, argument) ); }
-        public void Debug<TArgument>([Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, argument)); }
-        public void Debug<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, message, argument1, argument2) ); }
-        public void Debug<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, argument1, argument2)); }
-        public void Debug<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, message, argument1, argument2, argument3)); }
-        public void Debug<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, argument1, argument2, argument3)); }
+        public void Debug<T>(T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Debug, value ) ); }
+        public void Debug<T>(IFormatProvider formatProvider, T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, value)); }
+        public void Debug(LogMessageGenerator messageFunc) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, messageFunc)); }
+        public void DebugException([Localizable(false)] string message, Exception exception) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, exception)); }
+        public void Debug(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, message, args)); }
+        public void Debug([Localizable(false)] string message) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message)); }
+        public void Debug([Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, args)); }
+        public void Debug<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, message, argument) ); }
+        public void Debug<TArgument>([Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, argument)); }
+        public void Debug<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, message, argument1, argument2) ); }
+        public void Debug<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, argument1, argument2)); }
+        public void Debug<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, formatProvider, message, argument1, argument2, argument3)); }
+        public void Debug<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo(new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Debug, message, argument1, argument2, argument3)); }
         
-        public void Info<T>(T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, value ) );}
-        public void Info<T>(IFormatProvider formatProvider, T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, value ) ); }
-        public void Info(LogMessageGenerator messageFunc) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, messageFunc ) ); }
-        public void InfoException([Localizable(false)] string message, Exception exception) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, exception ) ); }
-        public void Info(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, message, args ) ); }
-        public void Info([Localizable(false)] string message) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message ) ); }
-        public void Info([Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, args ) ); }
-        public void Info<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, message, argument ) ); }
-        public void Info<TArgument>([Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, argument ) ); }
-        public void Info<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, message, argument1, argument2 ) ); }
-        public void Info<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, argument1, argument2 ) ); }
-        public void Info<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, message, argument1, argument2, argument3 ) ); }
-        public void Info<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, argument1, argument2, argument3 ) ); }
+        public void Info<T>(T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, value ) );}
+        public void Info<T>(IFormatProvider formatProvider, T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, value ) ); }
+        public void Info(LogMessageGenerator messageFunc) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, messageFunc ) ); }
+        public void InfoException([Localizable(false)] string message, Exception exception) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, exception ) ); }
+        public void Info(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, message, args ) ); }
+        public void Info([Localizable(false)] string message) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message ) ); }
+        public void Info([Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, args ) ); }
+        public void Info<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, message, argument ) ); }
+        public void Info<TArgument>([Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, argument ) ); }
+        public void Info<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, message, argument1, argument2 ) ); }
+        public void Info<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, argument1, argument2 ) ); }
+        public void Info<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, formatProvider, message, argument1, argument2, argument3 ) ); }
+        public void Info<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Info, message, argument1, argument2, argument3 ) ); }
 
-        public void Warn<T>(T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Warn, value ) ); }
-        public void Warn<T>(IFormatProvider formatProvider, T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, value ) ); }
-        public void Warn(LogMessageGenerator messageFunc) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, messageFunc ) ); }
-        public void WarnException([Localizable(false)] string message, Exception exception) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, exception ) ); }
-        public void Warn(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, message, args ) ); }
-        public void Warn([Localizable(false)] string message) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message ) ); }
-        public void Warn([Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, args ) ); }
-        public void Warn<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, message, argument ) ); }
-        public void Warn<TArgument>([Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, argument ) ); }
-        public void Warn<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, message, argument1, argument2 ) ); }
-        public void Warn<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, argument1, argument2 ) ); }
-        public void Warn<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, message, argument1, argument2, argument3 ) ); }
-        public void Warn<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, argument1, argument2, argument3 ) ); }
+        public void Warn<T>(T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo(Name, global::NLog.LogLevel.Warn, value ) ); }
+        public void Warn<T>(IFormatProvider formatProvider, T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, value ) ); }
+        public void Warn(LogMessageGenerator messageFunc) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, messageFunc ) ); }
+        public void WarnException([Localizable(false)] string message, Exception exception) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, exception ) ); }
+        public void Warn(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, message, args ) ); }
+        public void Warn([Localizable(false)] string message) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message ) ); }
+        public void Warn([Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, args ) ); }
+        public void Warn<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, message, argument ) ); }
+        public void Warn<TArgument>([Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, argument ) ); }
+        public void Warn<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, message, argument1, argument2 ) ); }
+        public void Warn<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, argument1, argument2 ) ); }
+        public void Warn<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, formatProvider, message, argument1, argument2, argument3 ) ); }
+        public void Warn<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Warn, message, argument1, argument2, argument3 ) ); }
         
-        public void Error<T>(T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, value ) ); }
-        public void Error<T>(IFormatProvider formatProvider, T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, value ) ); }
-        public void Error(LogMessageGenerator messageFunc) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, messageFunc ) ); }
-        public void ErrorException([Localizable(false)] string message, Exception exception) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, exception ) ); }
-        public void Error(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, message, args ) ); }
-        public void Error([Localizable(false)] string message) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message ) ); }
-        public void Error([Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, args ) ); }
-        public void Error<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, message, argument ) ); }
-        public void Error<TArgument>([Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, argument ) ); }
-        public void Error<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, message, argument1, argument2 ) ); }
-        public void Error<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, argument1, argument2 ) ); }
-        public void Error<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, message, argument1, argument2, argument3 ) ); }
-        public void Error<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, argument1, argument2, argument3 ) ); }
+        public void Error<T>(T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, value ) ); }
+        public void Error<T>(IFormatProvider formatProvider, T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, value ) ); }
+        public void Error(LogMessageGenerator messageFunc) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, messageFunc ) ); }
+        public void ErrorException([Localizable(false)] string message, Exception exception) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, exception ) ); }
+        public void Error(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, message, args ) ); }
+        public void Error([Localizable(false)] string message) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message ) ); }
+        public void Error([Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, args ) ); }
+        public void Error<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, message, argument ) ); }
+        public void Error<TArgument>([Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, argument ) ); }
+        public void Error<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, message, argument1, argument2 ) ); }
+        public void Error<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, argument1, argument2 ) ); }
+        public void Error<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, formatProvider, message, argument1, argument2, argument3 ) ); }
+        public void Error<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Error, message, argument1, argument2, argument3 ) ); }
 
-        public void Fatal<T>(T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, value ) ); }
-        public void Fatal<T>(IFormatProvider formatProvider, T value) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, value ) ); }
-        public void Fatal(LogMessageGenerator messageFunc) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, messageFunc ) ); }
-        public void FatalException([Localizable(false)] string message, Exception exception) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, exception ) ); }
-        public void Fatal(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, message, args ) ); }
-        public void Fatal([Localizable(false)] string message) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message ) ); }
-        public void Fatal([Localizable(false)] string message, params object[] args) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, args ) ); }
-        public void Fatal<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, message, argument ) ); }
-        public void Fatal<TArgument>([Localizable(false)] string message, TArgument argument) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, argument ) ); }
-        public void Fatal<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, message, argument1, argument2 ) ); }
-        public void Fatal<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, argument1, argument2 ) ); }
-        public void Fatal<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, message, argument1, argument2, argument3 ) ); }
-        public void Fatal<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, argument1, argument2, argument3 ) ); }
+        public void Fatal<T>(T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, value ) ); }
+        public void Fatal<T>(IFormatProvider formatProvider, T value) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, value ) ); }
+        public void Fatal(LogMessageGenerator messageFunc) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, messageFunc ) ); }
+        public void FatalException([Localizable(false)] string message, Exception exception) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, exception ) ); }
+        public void Fatal(IFormatProvider formatProvider, [Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, message, args ) ); }
+        public void Fatal([Localizable(false)] string message) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message ) ); }
+        public void Fatal([Localizable(false)] string message, params object[] args) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, args ) ); }
+        public void Fatal<TArgument>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, message, argument ) ); }
+        public void Fatal<TArgument>([Localizable(false)] string message, TArgument argument) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, argument ) ); }
+        public void Fatal<TArgument1, TArgument2>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, message, argument1, argument2 ) ); }
+        public void Fatal<TArgument1, TArgument2>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, argument1, argument2 ) ); }
+        public void Fatal<TArgument1, TArgument2, TArgument3>(IFormatProvider formatProvider, [Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, formatProvider, message, argument1, argument2, argument3 ) ); }
+        public void Fatal<TArgument1, TArgument2, TArgument3>([Localizable(false)] string message, TArgument1 argument1, TArgument2 argument2, TArgument3 argument3) { global::PRIVIVAN.DNL2.Core.Log.QueueLogInfo( new PRIVIVANLogInfo( Name, global::NLog.LogLevel.Fatal, message, argument1, argument2, argument3 ) ); }
     }
 
     public class Log
@@ -162,8 +162,8 @@ namespace PRIVIVAN.DNL2.Core
         
         static IDictionary< string, PRIVIVANLog > _logs;
         /// <summary>
-        /// Runs once on first use of Log, which starts the writer thread and hooks ApplicationExit;
-        /// without that exit event the thread is never told to stop.
+        /// Runs once on first use of Log, which starts the writer thread and hooks ApplicationExit.
+        /// The thread is a background thread, so a host without that exit event still ends.
         /// </summary>
         static Log()
         {
@@ -183,6 +183,7 @@ namespace PRIVIVAN.DNL2.Core
             _writeThread = new Thread( WriteQueueThread );
             // Named so it can be told apart in a debugger's thread list.
             _writeThread.Name = "Log Thread";
+            _writeThread.IsBackground = true;
             // Started in the static constructor, so it is running before any entry can be queued.
             _writeThread.Start();
         }

@@ -3,7 +3,7 @@ using System.IO;
 using System.Security;
 using System.Text;
 using PRIVIVAN.DNL2.Core;
-using PRIVIVAN.DNL2.Core.Log;
+using static PRIVIVAN.DNL2.Core.Log;
 using ToolLib;
 using RenveVo.Web.QuatazaBugService;
 using RenveVo.Properties;

@@ -8,7 +8,7 @@ using PRIVIVAN.DNL2.Core;
 using PRIVIVAN.DNL2.Core.Data;
 using PRIVIVAN.DNL2.Core.ECU;
 using PRIVIVAN.DNL2.Core.FileTransfer;
-using PRIVIVAN.DNL2.Core.Log;
+using static PRIVIVAN.DNL2.Core.Log;
 using PRIVIVAN.DNL2.Core.Messages;
 using ToolLib;
 

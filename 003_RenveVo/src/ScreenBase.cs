@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using PRIVIVAN.DNL2.Core;
-using PRIVIVAN.DNL2.Core.Log;
+using static PRIVIVAN.DNL2.Core.Log;
 using ExtensionMethods = PRIVIVAN.DNL2.Core.ExtensionMethods;
 
 namespace RenveVo

@@ -8,7 +8,7 @@ using System.IO;
 using GarriTec.Data.DataEngine;
 using System.Reflection;
 using PRIVIVAN.DNL2.Core.Data;
-using PRIVIVAN.DNL2.Core.Log;
+using static PRIVIVAN.DNL2.Core.Log;
 
 namespace GarriTec.Data
 {
@@ -392,8 +392,8 @@ namespace GarriTec.Data
         public T LoadFromDataInterface<T>(string name) where T:class
         {
             // Uses the ECU currently selected in Tool.State, not necessarily the one this instance
-            // reads, so Tool.Create must run first.
-            string path = Path.Combine(Tool.State.SelectedEcu.Descriptor.DataLocation, Tool.State.SelectedEcu.Descriptor.DataInterface);
+            // reads, so Tool.Create must run first. Found in the program's folder, as DataRequester does.
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Tool.State.SelectedEcu.Descriptor.DataLocation, Tool.State.SelectedEcu.Descriptor.DataInterface);
 
             Assembly dataAssembly = Assembly.LoadFrom(path);
             Type type = dataAssembly.GetType(name);

@@ -4,7 +4,7 @@ using System.Linq;
 using PRIVIVAN.DNL2.Core.Data;
 using PRIVIVAN.DNL2.Core;
 using System.Security;
-using PRIVIVAN.DNL2.Core.Log;
+using static PRIVIVAN.DNL2.Core.Log;
 
 namespace GarriTec.Data
 {
