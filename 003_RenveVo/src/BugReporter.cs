@@ -105,10 +105,10 @@ namespace RenveVo
             // Add the files
             ZipFile.Add(zip, description, "info.txt");
             AddLogToZip(zip, Program.Log.NLog);
-            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.LogManager.GetLog("Vehicle Communications").NLog);
-            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.LogManager.GetLog("DNL").NLog);
-            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.LogManager.GetLog("Updater").NLog);
-            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.LogManager.GetLog("Data Items").NLog);
+            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Vehicle Communications").NLog);
+            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("DNL").NLog);
+            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Updater").NLog);
+            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Data Items").NLog);
             if (!Settings.Default.ReportAllFlashLogs)
             {
                 AddLogToZip(zip, Program.FlashLog.NLog);

@@ -6,10 +6,6 @@ using System.Linq;
 using RenveVo.Properties;
 using PRIVIVAN.DNL2.Core;
 using PRIVIVAN.DNL2.Core.Data;
-using PRIVIVAN.DNL2.Core.ECU;
-using PRIVIVAN.DNL2.Core.FileTransfer;
-using static PRIVIVAN.DNL2.Core.Log;
-using PRIVIVAN.DNL2.Core.Messages;
 using ToolLib;
 
 namespace RenveVo
@@ -251,26 +247,26 @@ namespace RenveVo
         {
             ECUID ret = new ECUID()
             {
-                CalibrationID = WebTool.Instance.GetEcuIdItem(ToolLib.WebTool.ECUIDItem.CalibrationID, false, false,
+                CalibrationID = WebTool.Instance.GetEcuIdItem(WebTool.ECUIDItem.CalibrationID, false, false,
                     (value) =>
                     {
                         return WebTool.Instance.ConvertCalibrationIdToString(value);
                     }),
-                ProgrammingDate = WebTool.Instance.GetEcuIdItem(ToolLib.WebTool.ECUIDItem.NVMYProgDate, true, false,
+                ProgrammingDate = WebTool.Instance.GetEcuIdItem(WebTool.ECUIDItem.NVMYProgDate, true, false,
                     (value) =>
                     {
                         DateTime progDt = WebTool.Instance.ConvertRawProgrammingDate(value).ToLocalTime();
                         return progDt.ToLongDateString() + " " + progDt.ToLongTimeString();
                     }),
-                ProgrammingStationOrganization = WebTool.Instance.GetEcuIdItem(ToolLib.WebTool.ECUIDItem.NVMYProgStationOrganization, false, false,
+                ProgrammingStationOrganization = WebTool.Instance.GetEcuIdItem(WebTool.ECUIDItem.NVMYProgStationOrganization, false, false,
                     (value) =>
                     {
                         return PRIVIVAN.DNL2.Core.ExtensionMethods.ToHexString(value);
                     }),
-                SerialNumber = WebTool.Instance.GetEcuIdItem(ToolLib.WebTool.ECUIDItem.SerialNumber, true, false, null),
-                VIN = WebTool.Instance.GetEcuIdItem(ToolLib.WebTool.ECUIDItem.NVMYVin, true, false, null),
-                MainHWNumber = WebTool.Instance.GetEcuIdItem(ToolLib.WebTool.ECUIDItem.MainHWNumber, true, false, null),
-                SAMNameECU = WebTool.Instance.GetEcuIdItem(ToolLib.WebTool.ECUIDItem.SAMNameECU, true, false, null)
+                SerialNumber = WebTool.Instance.GetEcuIdItem(WebTool.ECUIDItem.SerialNumber, true, false, null),
+                VIN = WebTool.Instance.GetEcuIdItem(WebTool.ECUIDItem.NVMYVin, true, false, null),
+                MainHWNumber = WebTool.Instance.GetEcuIdItem(WebTool.ECUIDItem.MainHWNumber, true, false, null),
+                SAMNameECU = WebTool.Instance.GetEcuIdItem(WebTool.ECUIDItem.SAMNameECU, true, false, null)
             };
             ret.BadCalibration = ret.CalibrationID == null;
 
@@ -298,7 +294,7 @@ namespace RenveVo
             for (int i = 0; i < allTheRecords.Length; ++i)
                 allTheRecords[i] = new FingerPrintRecord();
 
-            ReadFingerPrintItem(ToolLib.WebTool.ECUIDItem.FpCalibNamingBlifCu, allTheRecords);
+            ReadFingerPrintItem(WebTool.ECUIDItem.FpCalibNamingBlifCu, allTheRecords);
 
             // Find the newest flash record
             for (int i = allTheRecords.Length - 1; i >= 0; --i)
@@ -314,7 +310,7 @@ namespace RenveVo
             return calId;
         }
 
-        private void ReadFingerPrintItem(ToolLib.WebTool.ECUIDItem item, FingerPrintRecord[] fp)
+        private void ReadFingerPrintItem(WebTool.ECUIDItem item, FingerPrintRecord[] fp)
         {
             byte[] rawValue = null;
             

@@ -1,7 +1,7 @@
 using PRIVIVAN.DNL2.Core.Collections;
 using System;
 using System.Collections.Generic;
-using WebTool;
+using static RenveVo.WebTool;
 
 namespace RenveVo
 {

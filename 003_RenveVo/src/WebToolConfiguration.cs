@@ -6,10 +6,8 @@ using System.Security;
 using System.Text;
 using PRIVIVAN.DNL2.Core;
 using PRIVIVAN.DNL2.Core.Collections;
-using PRIVIVAN.DNL2.Core.Units;
 using RenveVo.Properties;
 using GarriTec;
-using GarriTec.Data.Database;
 using GarriTec.Data.UnitEngine;
 
 namespace RenveVo
@@ -107,7 +105,7 @@ namespace RenveVo
             get { return _connectionStrings; }
         }
 
-        public string ServerCalibrationURL { get { return "https://calibration.example/cal/"; } }
+        public string ServerCalibrationURL { get { return Settings.Default.ServerCalibrationURL; } }
 
         public string PrinterDeviceInfo
         {
@@ -218,7 +216,7 @@ namespace RenveVo
             this._connectionStrings = new Dictionary<DataBaseType, SecureString>();
 
             // copy the basic connection string
-            this.DatabaseConnectionStrings[DataBaseType.cscom40] = Settings.Default.WebToolConnectionString.ToSecureString();
+            this.DatabaseConnectionStrings[DataBaseType.WebTool] = Settings.Default.WebToolConnectionString.ToSecureString();
             // Set override to false; this will be set when enable/disable override is selected in File->Settings 
             this.DatabaseOverridden = false;
             // Every instance starts in metric units, whatever was chosen in an earlier session.
@@ -250,25 +248,32 @@ namespace RenveVo
             }
 
             // next get the decrypted database info and replace into the connection strings for the databases
-            using (BitLocker vault = BitLocker.Open(Resources.img, BitLocker.OpenOption.None))
+            try
             {
-                 // ASCII decoding turns any byte above 127 into '?', so the stored value must be
-                 // plain ASCII for the password to survive.
-                 string password = Encoding.ASCII.GetString(vault.ReadValue(BitLocker.Slot.MDB_Password));
-
-                // Iterates over a copy because the loop body writes back into the same dictionary,
-                // and changing a Dictionary while enumerating it throws InvalidOperationException.
-                foreach (KeyValuePair<DataBaseType, SecureString> kvp in new Dictionary<DataBaseType, SecureString>(this.DatabaseConnectionStrings))
+                using (BitLocker vault = BitLocker.Open(Resources.img, BitLocker.OpenOption.None))
                 {
-                    string connectionTemplate = kvp.Value.ToClrString();
-                    // Appends the password to each entry. For example, "Data
-                    // Source=C:\db\parts.mdb" becomes "Data Source=C:\db\parts.mdb;Jet
-                    // OLEDB:Database Password=" followed by the password. This runs only in the
-                    // constructor, so each entry gets the suffix once.
-                    this.DatabaseConnectionStrings[kvp.Key] = (connectionTemplate + ";Jet OLEDB:Database Password=" + password).ToSecureString();
-                    connectionTemplate = null;
+                     // ASCII decoding turns any byte above 127 into '?', so the stored value must be
+                     // plain ASCII for the password to survive.
+                     string password = Encoding.ASCII.GetString(vault.ReadValue(BitLocker.Slot.MDB_Password));
+
+                    // Iterates over a copy because the loop body writes back into the same dictionary,
+                    // and changing a Dictionary while enumerating it throws InvalidOperationException.
+                    foreach (KeyValuePair<DataBaseType, SecureString> kvp in new Dictionary<DataBaseType, SecureString>(this.DatabaseConnectionStrings))
+                    {
+                        string connectionTemplate = kvp.Value.ToClrString();
+                        // Appends the password to each entry. For example, "Data
+                        // Source=C:\db\parts.mdb" becomes "Data Source=C:\db\parts.mdb;Jet
+                        // OLEDB:Database Password=" followed by the password. This runs only in the
+                        // constructor, so each entry gets the suffix once.
+                        this.DatabaseConnectionStrings[kvp.Key] = (connectionTemplate + ";Jet OLEDB:Database Password=" + password).ToSecureString();
+                        connectionTemplate = null;
+                    }
+                    GC.Collect();
                 }
-                GC.Collect();
+            }
+            catch (Exception ex)
+            {
+                Program.Log.ErrorException("Failed to read the database passwords.", ex);
             }
         }
 
@@ -414,7 +419,7 @@ namespace RenveVo
             // database paths
             this._dataBasePaths = new Dictionary<DataBaseType, SecureString>
                               {
-                                  {DataBaseType.MDB,(Path.GetTempPath() + Path.GetRandomFileName()).ToSecureString()}
+                                  {DataBaseType.WebTool,(Path.GetTempPath() + Path.GetRandomFileName()).ToSecureString()}
                               };
         }
 

@@ -79,6 +79,7 @@ namespace GarriTec {
     public enum UserPaths {
         Reports,
         General,
-        All = General
+        All = General,
+        ConfigDependent = All
     }
 }

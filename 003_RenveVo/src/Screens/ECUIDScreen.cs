@@ -192,6 +192,8 @@ namespace RenveVo.Screens
             this.dataGridViewID.Rows[rowIndex].Tag = WebTool.ECUIDItem.SAMNameECU;
             rowIndex = this.dataGridViewID.Rows.Add(new object[] { "Engine Hours", ECUID_INVALIDATA });
             this.dataGridViewID.Rows[rowIndex].Tag = WebTool.ECUIDItem.EngineHours;
+            rowIndex = this.dataGridViewID.Rows.Add(new object[] { "Engine Hours (FP)", ECUID_INVALIDATA });
+            this.dataGridViewID.Rows[rowIndex].Tag = "Engine Hours (FP)";
 
             // set visibility of items based on the tool lock state
             var engineeringAttribs = DNLReflection.FindAttribute<EngineeringAttribute>(typeof(ECUIDScreen)).ToDictionary(x => x.Identifier, x => x);
@@ -253,8 +255,6 @@ namespace RenveVo.Screens
                 // as "30.00". Fewer than two bytes throws, and PutItemInGrid then shows "NA".
                 return ((UInt16)((value[0] << 8) + value[1]) * 0.1f).ToString("0.00");
             });
-            // Row 8 is filled even though BuildIDGrid adds only rows 0 to 7; writing it throws on
-            // the UI thread.
             PutItemInGrid(8, () =>
             {
                 return WebTool.Instance.ReadFpEngineHours(1000).ToString("0.00");

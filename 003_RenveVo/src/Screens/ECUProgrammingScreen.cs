@@ -1,0 +1,6 @@
+namespace RenveVo.Screens
+{
+    internal class ECUProgrammingScreen : ScreenBase
+    {
+    }
+}
