@@ -20,13 +20,11 @@ namespace RenveVo
         /// <returns>The <see cref="byte[]"/></returns>
         public static byte[] SpaceDelimStringToBytes(string value)
         {
-            string[] list = value.Split(' ');
-            // An input with no space gives an empty array, so even a single number returns no
-            // bytes.
-            if (list.Length < 2)
+            if (string.IsNullOrWhiteSpace(value))
             {
                 return new byte[0];
             }
+            string[] list = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             byte[] numbers = new byte[list.Length];
             for (int i = 0; i < list.Length; ++i)
             {

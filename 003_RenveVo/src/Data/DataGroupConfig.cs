@@ -134,10 +134,9 @@ namespace RenveVo.Data
             // below. Union is lazy and is only enumerated at the Add.
             XDocument newDocument = new XDocument(configFile);
 
-            // Union keeps the first element of each name+ecu pair, so an in-memory group replaces
-            // the saved group with the same name for this ECU.
+            // The saved groups of the selected ECU are dropped, so the in-memory groups replace them.
             IEnumerable<System.Xml.Linq.XElement> allDataGroups = newDocument.Descendants("datagroup")
-                                                                    .Union(existingDocument.Descendants("datagroup"),new DataGroupElementComparer());
+                                                                    .Union(existingDocument.Descendants("datagroup").Where(e => (string)e.Attribute("ecu") != WebTool.Instance.SelectedEcu.Descriptor.Name),new DataGroupElementComparer());
             
             XElement firstGroup = configFile.Descendants("datagroup").FirstOrDefault();
             if (firstGroup != null)

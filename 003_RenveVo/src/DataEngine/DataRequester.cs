@@ -38,7 +38,7 @@ namespace RenveVo.DataEngine
 
         private Dictionary<string, DataItemDescriptor> _itemsRequested;
         /// <summary>
-        /// The amount of time (in ticks) to wait before notifying that we have not
+        /// The number of request intervals to wait before notifying that we have not
         /// received a response for the data value.
         /// </summary>
         public int NoDataThreshold { get; set; }
@@ -338,14 +338,12 @@ namespace RenveVo.DataEngine
             List<DataItemDescriptor>[] dataItems = new List<DataItemDescriptor>[numberOfThreads];
             for (int i = 0; i < dataItems.Length; i++)
             {
-                // Integer division drops the remainder. Only the final item of the whole list is
-                // appended to the last chunk, so with 10 items and 3 threads items 9 and 10 go to
-                // thread 3, and item 10 may land in a chunk that does not end just before it.
                 dataItems[i] = allItems.GetRange(itemsPerThread * i, itemsPerThread);
             }
 
-            if (allItems.Count() % numberOfThreads != 0)
-                dataItems.Last().Add(allItems.Last());
+            // The remainder of the integer division is spread over the chunks.
+            for (int k = itemsPerThread * numberOfThreads; k < actualNumberToLoad; k++)
+                dataItems[k % numberOfThreads].Add(allItems[k]);
 
             for (int i = 0; i < numberOfThreads; i++)
             {
@@ -359,9 +357,7 @@ namespace RenveVo.DataEngine
                     {
                         DataItemDescriptor item = items[j];
 
-                        // The cache is checked by Tag but filled by Id. RequestDataItem reads it
-                        // by Id.
-                        DataItemDescriptor cathed = WebTool.Instance.Cache.Get<DataItemDescriptor>(item.Tag);
+                        NativeDataItemDescriptor cathed = WebTool.Instance.Cache.Get<NativeDataItemDescriptor>(item.Id);
                         if (cathed == null)
                         {
                             Program.Log.Trace("Caching data item: " + item.Tag);
@@ -823,10 +819,8 @@ namespace RenveVo.DataEngine
 
                     WebTool.Instance.EnableFilterForCANID(_nextCANFilterToUse, packet.Descriptor.CANId, _minFilterToUse, 200);
 
-                    // The wrap test uses >= _maxFilterToUse, so the rotation only uses slots 3 and
-                    // 4. Slot 5 is created in the constructor but this path never reaches it.
                     _nextCANFilterToUse++;
-                    if (_nextCANFilterToUse >= _maxFilterToUse)
+                    if (_nextCANFilterToUse > _maxFilterToUse)
                         _nextCANFilterToUse = _minFilterToUse;
                 }
                 catch (Exception ex)
@@ -1061,10 +1055,10 @@ namespace RenveVo.DataEngine
             {
                 Iso15765Packet p = packet as Iso15765Packet;
                 stdId = (short)p.Source;
-                payload = new byte[p.Payload.Length];
+                payload = new byte[p.Payload.Length + 1];
                 payload[0] = (byte)p.Service;
 
-                Array.Copy(p.Payload, 0, payload, 1, payload.Length - 1);
+                Array.Copy(p.Payload, 0, payload, 1, p.Payload.Length);
             }
             else
             {
@@ -1081,10 +1075,9 @@ namespace RenveVo.DataEngine
             {
                 PacketRequest pr = _requestedPackets[request.Descriptor.PacketId];
 
-                // NoDataThreshold is compared against a TickCount difference in milliseconds, with
-                // a default of 5. An item is stale when its packet has had no matching response
-                // within that many milliseconds of the update tick that reads it.
-                if ((Environment.TickCount - pr.LastResponseTick) > NoDataThreshold)
+                // An item is stale when its packet has had no matching response for NoDataThreshold
+                // of its request intervals.
+                if ((Environment.TickCount - pr.LastResponseTick) > NoDataThreshold * pr.Interval)
                 {
                     isStale = true;
                 }
