@@ -128,7 +128,7 @@ namespace RenveVo
         /// </summary>
         public static void CreateNewFlashLog()
         {
-            LogManager.Configuration.Variables["flashlog"] = DateTime.Now.ToString("yyyyMMdd-HHmmss");
+            LogManager.Configuration.Variables["flashSession"] = DateTime.Now.ToString("yyyyMMdd-HHmmss");
             LogManager.ReconfigExistingLoggers();
         }
 
