@@ -205,6 +205,7 @@ namespace RenveVo
         {
             // log out current user
             WebTool.Instance.Authentication.Clear();
+            RefreshTitleBarText();
 
             // show the login screen
             _screenManager.ActivateScreen("LoginScreen", nextScreen);
@@ -549,12 +550,12 @@ namespace RenveVo
 
             if (WebTool.Instance.Authentication.UserLoggedIn)
             {
-                var name = WebTool.Instance.Authentication.UserName;
+                sb += " - " + WebTool.Instance.Authentication.UserName;
             }
 
             if (WebTool.Instance.DealerId != "" && WebTool.Instance.DealerId != "0")
             {
-                var id = WebTool.Instance.DealerId;
+                sb += " (Dealer ID " + WebTool.Instance.DealerId + ")";
             }
 
             // The caption differs only by this suffix, based on the lock state.
