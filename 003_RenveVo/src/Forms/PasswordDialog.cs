@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
-using PRIVIVAN.DNL2.Core;
 
 namespace RenveVo.Forms
 {
@@ -33,7 +31,15 @@ namespace RenveVo.Forms
             Controls.AddRange(new Control[] { _password, _ok, _cancel, _message });
             AcceptButton = _ok;
             CancelButton = _cancel;
-            _ok.Click += (sender, e) => Unlock();
+            _ok.Click += (sender, e) =>
+            {
+                Cursor = Cursors.WaitCursor;
+                string failure = Unlock(_password.Text);
+                Cursor = Cursors.Default;
+                _message.Text = failure;
+                if (failure == null)
+                    DialogResult = DialogResult.OK;
+            };
         }
 
         /// <summary>
@@ -49,47 +55,34 @@ namespace RenveVo.Forms
             }
         }
 
-        private void Unlock()
+        /// <summary>
+        /// Validates the logged-in user's password again with the flash service and unlocks the
+        /// tool for an OEM user; otherwise the tool stays locked.
+        /// </summary>
+        /// <param name="password">The password of the logged-in user.</param>
+        /// <returns>Why the tool stays locked, or null once it is unlocked.</returns>
+        public static string Unlock(string password)
         {
             Authentication auth = WebTool.Instance.Authentication;
             if (!auth.UserLoggedIn)
+                return "Nobody is logged in. Log in as an OEM user first.";
+            try
             {
-                _message.Text = "Nobody is logged in. Log in as an OEM user first.";
-                return;
+                auth.Login(auth.UserName, password);
             }
-
-            string password = _password.Text;
-            _ok.Enabled = false;
-            _message.Text = "Checking the password...";
-            ThreadPool.QueueUserWorkItem(state =>
+            catch (Authentication.LoginException ex)
             {
-                string failure = null;
-                try
-                {
-                    auth.Login(auth.UserName, password);
-                    if (auth.UserType != UserType.OEM)
-                        failure = "The tool stays locked: " + auth.UserName + " is not an OEM user.";
-                }
-                catch (Authentication.LoginException ex)
-                {
-                    failure = ex.ReturnCode == FlashServiceReturnCode.Error_Auth ? "Wrong password." : "The password was not accepted: " + ex.ReturnCode;
-                }
-                catch (Exception ex)
-                {
-                    Program.Log.ErrorException("Failed to validate the password.", ex);
-                    failure = "The password could not be checked: " + ex.Message;
-                }
-
-                this.Invoke(() =>
-                {
-                    _ok.Enabled = true;
-                    _message.Text = failure;
-                    if (failure != null)
-                        return;
-                    WebTool.Instance.ToolLocked = false;
-                    DialogResult = DialogResult.OK;
-                });
-            });
+                return ex.ReturnCode == FlashServiceReturnCode.Error_Auth ? "Wrong password." : "The password was not accepted: " + ex.ReturnCode;
+            }
+            catch (Exception ex)
+            {
+                Program.Log.ErrorException("Failed to validate the password.", ex);
+                return "The password could not be checked: " + ex.Message;
+            }
+            if (auth.UserType != UserType.OEM)
+                return auth.UserName + " is not an OEM user, so the tool stays locked.";
+            WebTool.Instance.ToolLocked = false;
+            return null;
         }
     }
 }
