@@ -168,7 +168,7 @@ namespace RenveVo
 
             string[] result = WebTool.Instance.ReflashService.UserValidation(Program.VersionString, username, password);
             FlashServiceReturnCode status = WebServiceHelpers.GetFlashServiceResponse(result);
-            if (status == FlashServiceReturnCode.SUCCESS)
+            if (status == FlashServiceReturnCode.OK)
             {
                 SessionId = result[1];
                 UserType = WebServiceHelpers.GetUserType(result[2]);
@@ -214,15 +214,16 @@ namespace RenveVo
             {
                 if (UserLoggedIn)
                 {
-                    string[] result = WebTool.Instance.ReflashService.Logout(SessionId);
-                    if (WebServiceHelpers.GetFlashServiceResponse(result) == FlashServiceReturnCode.SUCCESS)
+                    try
+                    {
+                        WebTool.Instance.ReflashService.Logout(SessionId);
+                    }
+                    finally
                     {
                         Clear();
+                        OnLoginStateChanged(LoginChangeReason.UserLogout);
                     }
-                    OnLoginStateChanged(LoginChangeReason.UserLogout);
                 }
-
-                // Don't worry about failures here, just clear the log-in
             }
             catch (Exception ex)
             {
