@@ -1,0 +1,76 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using RenveVo.Forms;
+using Xunit;
+
+namespace RenveVo.Tests
+{
+    /// <summary>
+    /// Starts the QuatazaServices stand-in with its uploads in a temporary folder, and stops it.
+    /// </summary>
+    public class QuatazaServicesFixture : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "QuatazaServices-" + Guid.NewGuid().ToString("N"));
+        private readonly Process _server;
+
+        public QuatazaServicesFixture()
+        {
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(QuatazaServicesFixture).Assembly.Location), "QuatazaServices.exe");
+            _server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"Folder=" + Folder + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string line;
+            while ((line = _server.StandardOutput.ReadLine()) != "QuatazaServices ready")
+                if (line == null)
+                    throw new InvalidOperationException("QuatazaServices did not start.");
+        }
+
+        public void Dispose()
+        {
+            _server.Kill();
+            _server.WaitForExit();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    public class AuthenticationTests : IClassFixture<QuatazaServicesFixture>
+    {
+        private readonly QuatazaServicesFixture _services;
+
+        public AuthenticationTests(QuatazaServicesFixture services)
+        {
+            _services = services;
+        }
+
+        [Fact]
+        public void LoginGivesTheDealerIdAndWrongPasswordTheReturnCode()
+        {
+            var auth = new Authentication();
+            auth.Login("dealer", "dealerpass");
+            Assert.True(auth.UserLoggedIn);
+            Assert.Equal(4711, auth.DealerId);
+            Assert.Equal(UserType.Dealer, auth.UserType);
+
+            var ex = Assert.Throws<Authentication.LoginException>(() => auth.Login("dealer", "wrong"));
+            Assert.Equal(FlashServiceReturnCode.Error_Auth, ex.ReturnCode);
+        }
+
+        [Fact]
+        public void UnlockIsRefusedForADealerUser()
+        {
+            WebTool.Instance.Authentication.Login("dealer", "dealerpass");
+            Assert.Contains("not an OEM user", PasswordDialog.Unlock("dealerpass"));
+            Assert.True(WebTool.Instance.ToolLocked);
+        }
+
+        [Fact]
+        public void UploadedReportHoldsTheEcuIdItems()
+        {
+            WebTool.Instance.CreateUploadReport();
+            XDocument report = XDocument.Load(Directory.GetFiles(Path.Combine(_services.Folder, "uploads"), "EcuId-*.xml").Single());
+            Assert.Equal(new[] { "CalibrationId", "EngineHours", "NVMYVin", "SerialNumber" },
+                report.Root.Element("ecuid").Elements("item").Select(item => (string)item.Attribute("name")));
+        }
+    }
+}
