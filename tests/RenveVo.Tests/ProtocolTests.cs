@@ -65,7 +65,7 @@ namespace RenveVo.Tests
         public void RequestTimesOutWhileEcuRestarts()
         {
             _engine.Request(0x11, new byte[] { 0x01 }, 1, 1000);
-            Assert.Throws<TimeoutException>(() => _engine.Request(0x21, new byte[] { 0x01 }, 2, 200));
+            Assert.Throws<TimeoutException>(() => _engine.Request(0x21, new byte[] { 0x01 }, 1, 200));
         }
 
         [Fact]

@@ -69,8 +69,9 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
         private const uint FlashStart = 0x20000, FlashEnd = 0x100000;
         private static readonly ushort[] RpmLimits = { 1000, 2000, 3000, 4000, 5000, 6000, 7000, 8000 };
         private static readonly int[] RpmShare = { 10, 25, 25, 18, 10, 7, 4, 1 }; // percent of the running time
+        private const ushort HoursAtStart = 1234; // 0.1 h
         private const double SecondsPerTenthHour = 10; // the hour counter runs 360 times fast
-        private const int ResetTime = 1000; // ms the ECU is silent while it restarts
+        private const int ResetTime = 500; // ms the ECU is silent while it restarts
 
         #endregion
 
@@ -82,8 +83,7 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
         private readonly Dictionary<byte, List<byte[]>> _fingerPrints;
         private readonly Dictionary<byte, byte[]> _pendingFingerPrints = new Dictionary<byte, byte[]>();
         private readonly List<Dtc> _troubleCodes;
-        private List<KeyValuePair<byte[], Tuple<short, int, byte[]>>> _packetTypes;
-        private const ushort HoursAtStart = 1234;
+        private List<PacketType> _packetTypes;
         private DateTime _silentUntil = DateTime.MinValue;
         private byte _session = DefaultSession;
         private ushort? _seed;
@@ -98,6 +98,13 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
             public ushort Code;
             public byte Status;
             public byte[] FreezeFrame;
+        }
+
+        private class PacketType
+        {
+            public byte[] Message, Filter;
+            public short CanId;
+            public int DataOffset;
         }
 
         #endregion
@@ -373,17 +380,21 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
             if (_packetTypes == null)
             {
                 MDBDataStore store = new MDBDataStore { ConnectionString = "Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebTool.db") };
-                _packetTypes = store.Query("select Message, CANId, DataOffset, Filter from PacketType").Select(row =>
-                    new KeyValuePair<byte[], Tuple<short, int, byte[]>>(Bytes(row[0]), Tuple.Create(
-                        Convert.ToInt16((string)row[1], ((string)row[1]).ToLower().Contains("x") ? 16 : 10), (int)row[2], Bytes(row[3])))).ToList();
+                _packetTypes = store.Query("select Message, CANId, DataOffset, Filter from PacketType").Select(row => new PacketType
+                {
+                    Message = Bytes(row[0]),
+                    CanId = Convert.ToInt16((string)row[1], ((string)row[1]).ToLower().Contains("x") ? 16 : 10),
+                    DataOffset = (int)row[2],
+                    Filter = Bytes(row[3])
+                }).ToList();
                 store.CloseConnection();
             }
             double t = Seconds;
-            foreach (var row in _packetTypes.Where(p => p.Key.SequenceEqual(message)))
+            foreach (PacketType packet in _packetTypes.Where(p => p.Message.SequenceEqual(message)))
             {
-                byte[] payload = Enumerable.Range(0, 4).SelectMany(k => Word((ushort)(512 + 400 * Math.Sin(t / (3 + k) + row.Value.Item1 + k)))).ToArray();
-                row.Value.Item3.CopyTo(payload, row.Value.Item2);
-                yield return new KeyValuePair<short, byte[]>(row.Value.Item1, payload);
+                byte[] payload = Enumerable.Range(0, 4).SelectMany(k => Word((ushort)(512 + 400 * Math.Sin(t / (3 + k) + k)))).ToArray();
+                packet.Filter.CopyTo(payload, packet.DataOffset);
+                yield return new KeyValuePair<short, byte[]>(packet.CanId, payload);
             }
         }
 
