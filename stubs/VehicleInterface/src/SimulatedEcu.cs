@@ -122,6 +122,8 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
                 { SAMNameECU, Ascii("M3D-ENG") },
             };
             _fingerPrints = FingerPrintSize.Keys.ToDictionary(item => item, item => new List<byte[]>());
+            // Two programmings so far; per record: boot, application, dealer id, calibration name,
+            // engine hours (0.1 h), written as the program writes them.
             string[][] history = { new[] { "000001", "000001", "000001", "RV1000", "0" }, new[] { null, null, "004711", "RV1001", "512" } };
             foreach (string[] record in history)
                 for (int i = 0; i < record.Length; i++)
