@@ -18,7 +18,7 @@ namespace RenveVo.Tests
 
         public QuatazaServicesFixture()
         {
-            string exe = Path.Combine(Path.GetDirectoryName(typeof(QuatazaServicesFixture).Assembly.Location), "QuatazaServices.exe");
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QuatazaServices.exe");
             _server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"Folder=" + Folder + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             string line;
             while ((line = _server.StandardOutput.ReadLine()) != "QuatazaServices ready")
@@ -67,10 +67,22 @@ namespace RenveVo.Tests
         [Fact]
         public void UploadedReportHoldsTheEcuIdItems()
         {
-            WebTool.Instance.CreateUploadReport();
+            WebTool.Instance.Connect(0);
+            try
+            {
+                WebTool.Instance.RequestECUId(WebTool.ECUIDItem.CalibrationID, 1, 2000);
+                WebTool.Instance.CreateUploadReport();
+            }
+            finally
+            {
+                WebTool.Instance.Disconnect();
+            }
+
             XDocument report = XDocument.Load(Directory.GetFiles(Path.Combine(_services.Folder, "uploads"), "EcuId-*.xml").Single());
-            Assert.Equal(new[] { "CalibrationId", "EngineHours", "NVMYVin", "SerialNumber" },
-                report.Root.Element("ecuid").Elements("item").Select(item => (string)item.Attribute("name")));
+            var items = report.Root.Element("ecuid").Elements("item").ToDictionary(item => (string)item.Attribute("name"), item => item.Value);
+            Assert.Equal(new[] { "CalibrationId", "EngineHours", "NVMYVin", "SerialNumber" }, items.Keys);
+            Assert.NotEqual("NA", items["CalibrationId"]);
+            Assert.Equal(WebTool.Instance.CachedEcuId.ItemToString(WebTool.ECUIDItem.CalibrationID, true), items["CalibrationId"]);
         }
     }
 }
