@@ -60,8 +60,9 @@ namespace RenveVo.Tests
         public void UnlockIsRefusedForADealerUser()
         {
             WebTool.Instance.Authentication.Login("dealer", "dealerpass");
-            Assert.Contains("not an OEM user", PasswordDialog.Unlock("dealerpass"));
-            Assert.True(WebTool.Instance.ToolLocked);
+            Assert.Contains("not an OEM user", PasswordDialog.CheckUnlock("dealerpass"));
+            WebTool.Instance.Authentication.Login("oem", "oempass");
+            Assert.Null(PasswordDialog.CheckUnlock("oempass"));
         }
 
         [Fact]

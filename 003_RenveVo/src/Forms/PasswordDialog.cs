@@ -34,7 +34,7 @@ namespace RenveVo.Forms
             _ok.Click += (sender, e) =>
             {
                 Cursor = Cursors.WaitCursor;
-                string failure = Unlock(_password.Text);
+                string failure = CheckUnlock(_password.Text);
                 Cursor = Cursors.Default;
                 _message.Text = failure;
                 if (failure == null)
@@ -43,25 +43,33 @@ namespace RenveVo.Forms
         }
 
         /// <summary>
-        /// Locking needs no password, so a locking dialog locks and closes at once.
+        /// Locking needs no password, so a locking dialog closes at once.
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
             if (LockTool)
-            {
-                WebTool.Instance.ToolLocked = true;
                 DialogResult = DialogResult.OK;
-            }
         }
 
         /// <summary>
-        /// Validates the logged-in user's password again with the flash service and unlocks the
-        /// tool for an OEM user; otherwise the tool stays locked.
+        /// The lock state changes once the dialog is closed: changed while it is open, Mono's
+        /// main window does not get the keyboard back.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            if (DialogResult == DialogResult.OK)
+                WebTool.Instance.ToolLocked = LockTool;
+        }
+
+        /// <summary>
+        /// Validates the logged-in user's password again with the flash service; only an OEM user
+        /// may unlock the tool.
         /// </summary>
         /// <param name="password">The password of the logged-in user.</param>
-        /// <returns>Why the tool stays locked, or null once it is unlocked.</returns>
-        public static string Unlock(string password)
+        /// <returns>Why the tool stays locked, or null when it may be unlocked.</returns>
+        public static string CheckUnlock(string password)
         {
             Authentication auth = WebTool.Instance.Authentication;
             if (!auth.UserLoggedIn)
@@ -81,7 +89,6 @@ namespace RenveVo.Forms
             }
             if (auth.UserType != UserType.OEM)
                 return auth.UserName + " is not an OEM user, so the tool stays locked.";
-            WebTool.Instance.ToolLocked = false;
             return null;
         }
     }
