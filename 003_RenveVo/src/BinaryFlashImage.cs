@@ -232,7 +232,7 @@ namespace RenveVo
 
             uint LineLength = uint.Parse(s3_record.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
             uint StartAddr = uint.Parse(s3_record.Substring(2, 8), System.Globalization.NumberStyles.HexNumber);
-            uint data_length_bytes = (LineLength - 1) / 2;
+            uint data_length_bytes = LineLength - 5;
 
             return (StartAddr) + data_length_bytes;
         }

@@ -113,12 +113,8 @@ namespace RenveVo
 
             // The count field here is the S3 byte count, which covers 4 address bytes, data and
             // checksum.
-            byte_count -= 1;  // minus one to take into account the excluded 'S' on line S3
-            byte_count /= 2;  // divide by 2 because there are two nibbles per byte
+            byte_count -= 5;
 
-
-            // For example, count 0x15 and address 0x0001FFF0 give (0x15 - 1) / 2 + 0x0001FFF0 =
-            // 0x0001FFFA.
             return (byte_count + addr);
         }
 

@@ -132,13 +132,10 @@ namespace RenveVo
             _reflashProgress = 0;
             _calibration = _beginArg.Calibration;
             _reflashState = ReflashState.Running;
-            // Packet count is the number of whole chunks plus one, so the transfer share sums to
-            // just under 92% when the length is an exact multiple of 0xF0 (240). For example, 480
-            // bytes gives 3 packets but only 2 are sent, so the transfer adds about 61.3.
-            var packetCount = (int)(_calibration.Pages[0].Length / PAYLOAD_CHUNK_SIZE) + 1;
-            // The 92% for the transfer plus the fixed Status steps (1+1+1+1+1+1+0.5+0.5 before the
-            // reset, 3+1 after) makes about 100. A change to any step's weight shifts the total.
-            _progressPerPacket = 92.0f / packetCount;
+            var packetCount = (int)((_calibration.Pages[0].Length + PAYLOAD_CHUNK_SIZE - 1) / PAYLOAD_CHUNK_SIZE);
+            // The 89% for the transfer plus the fixed Status steps (1+1+1+1+1+1+0.5+0.5 before the
+            // reset, 3+1 after) makes 100. A change to any step's weight shifts the total.
+            _progressPerPacket = 89.0f / packetCount;
             _currentCalibrationOffset = 0;
 
             // Hack to show sent and received data
@@ -171,9 +168,12 @@ namespace RenveVo
                 {
                     DoPostProgrammingActions();
                 }
+                else
+                {
+                    EndReflash(ReflashState.Error, null, "Programming status report invalid");
+                    return;
+                }
 
-                // Finished is reported even when ValidateProgrammingReport returns false. Only an
-                // exception leads to Error.
                 EndReflash(ReflashState.Finished, null, "Reflash Successful");
             }
             catch (Exception e)
