@@ -88,7 +88,7 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
         private byte _session = DefaultSession;
         private ushort? _seed;
         private bool _unlocked, _codeErased, _dataErased, _programmed;
-        private byte[] _download, _image;
+        private byte[] _download;
         private int _downloaded;
         private byte[] _rx, _tx;
         private int _rxCount;
@@ -108,6 +108,11 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
         }
 
         #endregion
+
+        /// <summary>
+        /// The flash image of the last completed programming; null before one.
+        /// </summary>
+        public byte[] Image { get; private set; }
 
         public SimulatedEcu()
         {
@@ -351,7 +356,7 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
         /// </summary>
         private void CompleteProgramming()
         {
-            _image = _download;
+            Image = _download;
             _download = null;
             _programmed = true;
             _codeErased = _dataErased = false;

@@ -30,6 +30,14 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
         }
 
         /// <summary>
+        /// The flash image the ECU was last programmed with; null before a programming.
+        /// </summary>
+        public byte[] FlashImage
+        {
+            get { return _ecu.Image; }
+        }
+
+        /// <summary>
         /// The one simulated interface.
         /// </summary>
         public static List<EndPointInfo> QueryLocations()
