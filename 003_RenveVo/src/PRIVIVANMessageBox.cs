@@ -198,9 +198,8 @@ namespace RenveVo
             sBuilder.Append(text);
             sBuilder.Append(@"</body></html>");
 
-            // Document.Write writes into the blank page loaded here.
-            MessageBox.webBrowserMessage.Navigate(@"about:blank");
-            MessageBox.webBrowserMessage.Document.Write(sBuilder.ToString());
+            // Mono's browser has no Document to write into, so the page is given as a whole.
+            MessageBox.webBrowserMessage.DocumentText = sBuilder.ToString();
 
             BeginFadeAnimation(MessageBox);
             MessageBox.ShowInTaskbar = false;
