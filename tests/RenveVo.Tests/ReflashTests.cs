@@ -8,9 +8,6 @@ using PRIVIVAN.DNL2.Core.Devices;
 using PRIVIVAN.DNL2.Core.EndPoints;
 using Xunit;
 
-// WebTool is one instance with one connection: test classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace RenveVo.Tests
 {
     /// <summary>
@@ -23,6 +20,8 @@ namespace RenveVo.Tests
 
         public ReflashTests()
         {
+            // A new connection is a new simulated ECU, so the programming changes no other test's ECU.
+            WebTool.Instance.Disconnect();
             WebTool.Instance.Connect(0);
             _flash.ReflashStatusReceived += _statuses.Add;
         }
