@@ -28,32 +28,32 @@ namespace RenveVo
             /// <summary>
             /// Defines the PendingDTC
             /// </summary>
-            PendingDTC = 3,
+            PendingDTC = 0x04,
 
             /// <summary>
             /// Defines the ConfirmedDTC
             /// </summary>
-            ConfirmedDTC = 4,
+            ConfirmedDTC = 0x08,
 
             /// <summary>
             /// Defines the TestNotCompletedSinceLastClear
             /// </summary>
-            TestNotCompletedSinceLastClear = 5,
+            TestNotCompletedSinceLastClear = 0x10,
 
             /// <summary>
             /// Defines the TestFailedSinceLastClear
             /// </summary>
-            TestFailedSinceLastClear = 6,
+            TestFailedSinceLastClear = 0x20,
 
             /// <summary>
             /// Defines the TestNotCompletedThisOperatingCycle
             /// </summary>
-            TestNotCompletedThisOperatingCycle = 7,
+            TestNotCompletedThisOperatingCycle = 0x40,
 
             /// <summary>
             /// Defines the WarningIndicatorRequest
             /// </summary>
-            WarningIndicatorRequest = 8
+            WarningIndicatorRequest = 0x80
         }
 
         /// <summary>
@@ -71,8 +71,6 @@ namespace RenveVo
         /// </summary>
         public DTCStatus Status
         {
-            // The status is the third raw byte, cast to the enum. Values such as 3, 5, 6 and 7 are
-            // not single bits, so bitwise tests on them match more than one status.
             get { return (DTCStatus)_rawCode[2]; }
         }
 
