@@ -157,7 +157,8 @@ namespace RenveVo
 
         #region Constants
 
-        private const byte SID_START_DIAGNOSTIC_SESSION = 0x10, SID_ECU_RESET = 0x11, SID_READ_DTC_BY_STATUS = 0x18,
+        private const byte SID_START_DIAGNOSTIC_SESSION = 0x10, SID_ECU_RESET = 0x11, SID_READ_FREEZE_FRAME_DATA = 0x12,
+            SID_CLEAR_DIAGNOSTIC_INFORMATION = 0x14, SID_READ_DTC_BY_STATUS = 0x18,
             SID_READ_ECU_IDENTIFICATION = 0x1A, SID_READ_DATA_BY_LOCAL_ID = 0x21, SID_SECURITY_ACCESS = 0x27,
             SID_START_ROUTINE_BY_LOCAL_ID = 0x31, SID_REQUEST_DOWNLOAD = 0x34, SID_TRANSFER_DATA = 0x36,
             SID_REQUEST_TRANSFER_EXIT = 0x37, SID_WRITE_DATA_BY_LOCAL_ID = 0x3B;
@@ -351,6 +352,22 @@ namespace RenveVo
         {
             byte[] reply = Request(SID_READ_DTC_BY_STATUS, 1, ECU_TIMEOUT, status, (byte)((int)group >> 8), (byte)group).Payload;
             return Enumerable.Range(0, reply[0]).Select(i => new TroubleCode(1 + 3 * i, reply)).ToList();
+        }
+
+        /// <summary>
+        /// Clears the codes of the group; AllGroups clears them all.
+        /// </summary>
+        public void ClearDiagnosticInformation(Clients client, TroubleCodeGroup group)
+        {
+            Request(SID_CLEAR_DIAGNOSTIC_INFORMATION, 1, ECU_TIMEOUT, (byte)((int)group >> 8), (byte)group);
+        }
+
+        /// <summary>
+        /// The freeze frame stored with the code: the reply holds the code's 2 bytes, then the frame.
+        /// </summary>
+        public FreezeFrame RequestFreezeFrame(Clients client, TroubleCode code)
+        {
+            return new FreezeFrame(Request(SID_READ_FREEZE_FRAME_DATA, 1, ECU_TIMEOUT, code.RawCode[0], code.RawCode[1]));
         }
 
         public IList<RPMProfile> GetRPMProfileData(Clients client)
