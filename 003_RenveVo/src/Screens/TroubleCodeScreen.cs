@@ -30,6 +30,8 @@ namespace RenveVo.Screens
             _codes.Columns.Add("Description", "Description");
             _codes.Columns.Add("State", "State");
             _codes.Columns.Add("Status", "Status");
+            _codes.Columns["Code"].AutoSizeMode = _codes.Columns["State"].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            _codes.Columns["Status"].FillWeight = 150;
             Controls.AddRange(new Control[] { _read, _clear, _message, _codes, _freezeFrame,
                 new Label { Text = "Freeze frame:", Location = new Point(20, 372), AutoSize = true, BackColor = Color.Transparent } });
             _read.Click += (sender, e) => Run(ReadCodes);
