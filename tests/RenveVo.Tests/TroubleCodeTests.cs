@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 
@@ -6,21 +7,19 @@ namespace RenveVo.Tests
     /// <summary>
     /// Trouble codes through WebTool and the simulated ECU.
     /// </summary>
-    [Collection("WebTool")]
     public class TroubleCodeTests
     {
-        [Fact]
-        public void ReadCodesAreDescribedFromTheDatabase()
+        /// <summary>
+        /// Runs test on a new connection, that is a new simulated vehicle with its three codes.
+        /// </summary>
+        private static void OnNewVehicle(Action<WebTool> test)
         {
             WebTool tool = WebTool.Instance;
-            tool.Connect(-1);
+            tool.Disconnect();
+            tool.Connect(0);
             try
             {
-                var codes = tool.RequestTroubleCodes(WebTool.Clients.ENG, 0x03, WebTool.TroubleCodeGroup.AllGroups);
-                Assert.Equal(new[] { "P0217", "P0562", "P1699" }, codes.Select(code => code.PCode));
-                Assert.Equal("Engine Overtemperature Condition", codes[0].Description);
-                Assert.Equal("Unavailable", codes[2].Description);
-                Assert.Equal(new byte[] { 0x02, 0x17 }, tool.RequestFreezeFrame(WebTool.Clients.ENG, codes[0]).ResponsePacket.Payload.Take(2));
+                test(tool);
             }
             finally
             {
@@ -29,19 +28,26 @@ namespace RenveVo.Tests
         }
 
         [Fact]
+        public void ReadCodesAreDescribedFromTheDatabase()
+        {
+            OnNewVehicle(tool =>
+            {
+                var codes = tool.RequestTroubleCodes(WebTool.Clients.ENG, 0x03, WebTool.TroubleCodeGroup.AllGroups);
+                Assert.Equal(new[] { "P0217", "P0562", "P1699" }, codes.Select(code => code.PCode));
+                Assert.Equal("Engine Overtemperature Condition", codes[0].Description);
+                Assert.Equal("Unavailable", codes[2].Description);
+                Assert.Equal(new byte[] { 0x02, 0x17 }, tool.RequestFreezeFrame(WebTool.Clients.ENG, codes[0]).ResponsePacket.Payload.Take(2));
+            });
+        }
+
+        [Fact]
         public void ClearLeavesNoCodes()
         {
-            WebTool tool = WebTool.Instance;
-            tool.Connect(-1);
-            try
+            OnNewVehicle(tool =>
             {
                 tool.ClearDiagnosticInformation(WebTool.Clients.ENG, WebTool.TroubleCodeGroup.AllGroups);
                 Assert.Empty(tool.RequestTroubleCodes(WebTool.Clients.ENG, 0x03, WebTool.TroubleCodeGroup.AllGroups));
-            }
-            finally
-            {
-                tool.Disconnect();
-            }
+            });
         }
 
         [Theory]
