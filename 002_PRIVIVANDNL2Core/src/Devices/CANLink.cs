@@ -58,7 +58,7 @@ namespace PRIVIVAN.DNL2.Core.Devices
 		{
 			_endPoint = endPoint;
 			_endPoint.DataAvailable += EndPoint_DataAvailable;
-			_firmwareVersion = Encoding.ASCII.GetString(Command(AdapterVersion, new byte[0], 3, 500));
+			_firmwareVersion = Encoding.ASCII.GetString(Command(AdapterVersion, new byte[0], 3, 1000));
 		}
 		#endregion
 
