@@ -27,7 +27,7 @@ namespace RenveVo.Screens
             RowHeadersVisible = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false,
             AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
         };
-        private readonly TrackBar _seek = new TrackBar { Location = new Point(400, 445), Size = new Size(360, 45), TickStyle = TickStyle.None };
+        private readonly TrackBar _seek = new TrackBar { Location = new Point(400, 445), Size = new Size(360, 45), TickStyle = TickStyle.None, LargeChange = 1000, SmallChange = 100 };
         private readonly Label _time = new Label { Location = new Point(770, 450), AutoSize = true, BackColor = Color.Transparent };
         private readonly Button _deleteGroup, _newGroup, _save, _add, _remove, _record, _stop, _play;
 
@@ -234,7 +234,8 @@ namespace RenveVo.Screens
             {
                 IDataRequester requester = WebTool.Instance.DataRequester;
                 _time.Text = requester.ElapsedRecordingPlayBackTime.ToString("0.0") + " s";
-                if (requester.RecorderState == RecorderState.Playing)
+                // While the thumb is dragged, the user sets the position.
+                if (requester.RecorderState == RecorderState.Playing && !_seek.Capture)
                     _seek.Value = Math.Min(_seek.Maximum, (int)(requester.ElapsedRecordingPlayBackTime * 1000));
             });
         }
