@@ -399,7 +399,9 @@ namespace PRIVIVAN.DNL2.Core.EndPoints
             double t = Seconds;
             foreach (PacketType packet in _packetTypes.Where(p => p.Message.SequenceEqual(message)))
             {
-                byte[] payload = Enumerable.Range(0, 4).SelectMany(k => Word((ushort)(512 + 400 * Math.Sin(t / (3 + k) + k)))).ToArray();
+                // Byte 1 switches between 0 and 1 every 4 s, so on/off items read a state; the
+                // other bytes swing slowly around the middle of their range.
+                byte[] payload = Enumerable.Range(0, 8).Select(k => k == 1 ? (byte)((int)(t / 4) % 2) : (byte)(128 + 100 * Math.Sin(t / (2 + k) + k))).ToArray();
                 packet.Filter.CopyTo(payload, packet.DataOffset);
                 yield return new KeyValuePair<short, byte[]>(packet.CanId, payload);
             }
