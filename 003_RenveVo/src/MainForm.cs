@@ -593,6 +593,9 @@ namespace RenveVo
 
         private void Instance_UpdatesPending(object sender, EventArgs e)
         {
+            // The status bar shows the downloaded update; clicking it installs the update.
+            this.Invoke(() => { toolStripStatusLabelUpdate.Visible = true; ToolStripUpdated(); });
+
             // Once an update has been declined, no further prompt is shown.
             if (Program.UpdateDeclined)
             {
@@ -636,7 +639,7 @@ namespace RenveVo
 
         private void toolStripStatusLabelUpdate_Click(object sender, EventArgs e)
         {
-
+            WebTool.Instance.ServiceAutoUpdate(false, "", true);
         }
 
         private void ToolStripUpdated()
