@@ -198,7 +198,8 @@ namespace RenveVo
                 {
                     try
                     {
-                        upload.UploadReport(DealerId, Path.GetFileName(file), File.ReadAllText(file));
+                        if (upload.UploadReport(Path.GetFileName(file), Convert.ToBase64String(File.ReadAllBytes(file))) != 0)
+                            throw new InvalidOperationException("The upload service refused the report.");
                         File.Copy(file, Path.Combine(Configuration.UserLastReportPath, Path.GetFileName(file)), true);
                         File.Delete(file);
                     }
