@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Threading;
 
@@ -49,22 +48,21 @@ namespace Updater
         }
 
         /// <summary>
-        /// True while another process runs the program. Mono names every program's process after
-        /// itself, so the command lines (Linux's /proc) are searched for the program's file name.
+        /// True while a process runs the program. Mono names every program's process after itself,
+        /// so the files each process has mapped (Linux's /proc) are searched for the program.
         /// </summary>
         static bool IsRunning(string program)
         {
-            int self = Process.GetCurrentProcess().Id;
-            foreach (Process process in Process.GetProcesses().Where(p => p.Id != self))
+            foreach (Process process in Process.GetProcesses())
             {
                 try
                 {
-                    if (File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Any(a => Path.GetFileName(a) == Path.GetFileName(program)))
+                    if (File.ReadAllText("/proc/" + process.Id + "/maps").Contains(program))
                         return true;
                 }
-                catch (IOException)
+                catch (SystemException)
                 {
-                    // The process has ended.
+                    // The process has ended, or it is another user's.
                 }
             }
             return false;
