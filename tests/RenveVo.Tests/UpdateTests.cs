@@ -8,7 +8,6 @@ using Xunit;
 
 namespace RenveVo.Tests
 {
-    [Collection("QuatazaServices")]
     public class UpdateTests
     {
         /// <summary>
