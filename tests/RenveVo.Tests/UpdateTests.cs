@@ -12,15 +12,15 @@ namespace RenveVo.Tests
     {
         /// <summary>
         /// Starts the QuatazaServices stand-in from its build folder with key=value arguments and
-        /// waits until it serves; the caller kills it.
+        /// waits until it serves (it ends at once when its ports are taken); the caller kills it.
         /// </summary>
         internal static Process StartServices(string arguments)
         {
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "RenveVo.Tests"), Path.Combine("stubs", "QuatazaServices")), "QuatazaServices.exe");
             Process services = Process.Start(new ProcessStartInfo(exe, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
-            while (services.StandardOutput.ReadLine() != "QuatazaServices ready")
-            {
-            }
+            string line;
+            while ((line = services.StandardOutput.ReadLine()) != "QuatazaServices ready")
+                Assert.NotNull(line);
             return services;
         }
 

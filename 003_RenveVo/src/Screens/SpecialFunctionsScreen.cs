@@ -14,7 +14,7 @@ namespace RenveVo.Screens
     {
         private readonly DataGridView _profile = new DataGridView
         {
-            Location = new Point(20, 45), Size = new Size(600, 400), ReadOnly = true, AllowUserToAddRows = false,
+            Location = new Point(20, 45), Size = new Size(600, 200), ReadOnly = true, AllowUserToAddRows = false,
             RowHeadersVisible = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
         };
         private readonly Button _read = new Button { Text = "Read", Location = new Point(640, 45), Size = new Size(100, 30) };
