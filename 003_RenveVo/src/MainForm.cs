@@ -626,6 +626,10 @@ namespace RenveVo
             {
                 WebTool.Instance.ServiceAutoUpdate(false, "", true);
             }
+            else
+            {
+                Program.UpdateDeclined = true;
+            }
         }
 
         private void Instance_DownloadingUpdates(object sender, EventArgs e)
