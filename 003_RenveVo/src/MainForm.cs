@@ -594,6 +594,9 @@ namespace RenveVo
 
         private void Instance_UpdatesPending(object sender, EventArgs e)
         {
+            // The status bar shows the downloaded update; clicking it installs the update.
+            this.Invoke(() => { toolStripStatusLabelUpdate.Visible = true; ToolStripUpdated(); });
+
             // Once an update has been declined, no further prompt is shown.
             if (Program.UpdateDeclined)
             {
@@ -624,6 +627,10 @@ namespace RenveVo
             {
                 WebTool.Instance.ServiceAutoUpdate(false, "", true);
             }
+            else
+            {
+                Program.UpdateDeclined = true;
+            }
         }
 
         private void Instance_DownloadingUpdates(object sender, EventArgs e)
@@ -637,7 +644,7 @@ namespace RenveVo
 
         private void toolStripStatusLabelUpdate_Click(object sender, EventArgs e)
         {
-
+            WebTool.Instance.ServiceAutoUpdate(false, "", true);
         }
 
         private void ToolStripUpdated()

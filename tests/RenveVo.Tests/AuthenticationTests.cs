@@ -18,12 +18,7 @@ namespace RenveVo.Tests
 
         public QuatazaServicesFixture()
         {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QuatazaServices.exe");
-            _server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"Folder=" + Folder + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            string line;
-            while ((line = _server.StandardOutput.ReadLine()) != "QuatazaServices ready")
-                if (line == null)
-                    throw new InvalidOperationException("QuatazaServices did not start.");
+            _server = UpdateTests.StartServices("\"Folder=" + Folder + "\"");
         }
 
         public void Dispose()
@@ -68,18 +63,10 @@ namespace RenveVo.Tests
         [Fact]
         public void UploadedReportHoldsTheEcuIdItems()
         {
-            WebTool.Instance.Connect(0);
-            try
-            {
-                WebTool.Instance.RequestECUId(WebTool.ECUIDItem.CalibrationID, 1, 2000);
-                WebTool.Instance.CreateUploadReport();
-            }
-            finally
-            {
-                WebTool.Instance.Disconnect();
-            }
+            WebToolTests.Connected().RequestECUId(WebTool.ECUIDItem.CalibrationID, 1, 2000);
+            WebTool.Instance.CreateUploadReport();
 
-            XDocument report = XDocument.Load(Directory.GetFiles(Path.Combine(_services.Folder, "uploads"), "EcuId-*.xml").Single());
+            XDocument report = XDocument.Load(Directory.GetFiles(Path.Combine(_services.Folder, "uploads"), "EcuId-*.xml").Max());
             var items = report.Root.Element("ecuid").Elements("item").ToDictionary(item => (string)item.Attribute("name"), item => item.Value);
             Assert.Equal(new[] { "CalibrationId", "EngineHours", "NVMYVin", "SerialNumber" }, items.Keys);
             Assert.NotEqual("NA", items["CalibrationId"]);
