@@ -71,7 +71,18 @@ namespace RenveVo
                 lock (_instanceLock)
                 {
                     if (_instance == null)
-                        new WebTool();
+                    {
+                        try
+                        {
+                            new WebTool();
+                        }
+                        catch
+                        {
+                            // The constructor sets _instance first; a tool that failed is not kept.
+                            _instance = null;
+                            throw;
+                        }
+                    }
                     return _instance;
                 }
             }

@@ -37,7 +37,7 @@ namespace QuatazaServices
             Func<string, string> url = port => "http://127.0.0.1:" + settings[port] + "/";
 
             // One binding each: Mono opens one listener per binding. Uploaded bug reports exceed the default limits.
-            Func<BasicHttpBinding> binding = () => new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue, ReaderQuotas = XmlDictionaryReaderQuotas.Max };
+            Func<BasicHttpBinding> binding = () => new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue, ReaderQuotas = XmlDictionaryReaderQuotas.Max, HostNameComparisonMode = HostNameComparisonMode.Exact };
             var host = new ServiceHost(new DealerServices(settings, folder, url("FilesPort")));
             host.AddServiceEndpoint(typeof(QuatazaFlashPort), binding(), url("FlashPort") + "flash");
             host.AddServiceEndpoint(typeof(UpdatePort), binding(), url("UpdatePort") + "update");
