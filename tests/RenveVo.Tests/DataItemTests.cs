@@ -26,39 +26,57 @@ namespace RenveVo.Tests
             }
         }
 
-        [Fact]
-        public void RequestedItemCarriesConvertedValueOfPacket()
+        /// <summary>
+        /// Requests the item and returns the first one received, with the values that
+        /// convert gives for the raw bytes 1 and 2 of each packet (CAN id 0x5A0, first byte filter).
+        /// </summary>
+        private static RequesterDataItem ReceiveItem(string tag, byte filter, Func<int, double> convert, List<double> expected)
         {
             IDataRequester requester = Requester;
-            // PacketType 3 (Filter 3 on 0x5A0) carries V_TCO_BSW: bytes 1 and 2 times 5/1024.
-            var expected = new List<double>();
             EventHandler<PacketReceivedEventArgs> capture = (sender, e) =>
             {
                 var frame = e.Data as CANPacket;
-                if (frame != null && frame.StandardId == 0x5A0 && frame.Payload[0] == 3)
-                    lock (expected) expected.Add(((frame.Payload[1] << 8) + frame.Payload[2]) * 5.0 / 1024);
+                if (frame != null && frame.StandardId == 0x5A0 && frame.Payload[0] == filter)
+                    lock (expected) expected.Add(convert((frame.Payload[1] << 8) + frame.Payload[2]));
             };
-            double value = double.NaN;
-            var received = new ManualResetEventSlim();
+            RequesterDataItem received = null;
+            var got = new ManualResetEventSlim();
             RequesterDataItemReceivedDelegate handler = item =>
             {
-                if (item.Tag == "V_TCO_BSW" && !received.IsSet)
+                if (item.Tag == tag && !got.IsSet)
                 {
-                    value = item.Value;
-                    received.Set();
+                    received = item;
+                    got.Set();
                 }
             };
             WebTool.Instance.Engine.PacketReceived += capture;
             requester.DataItemReceived += handler;
-            requester.RequestItemByTag("V_TCO_BSW", 100);
+            requester.RequestItemByTag(tag, 100);
 
-            bool got = received.Wait(3000);
+            Assert.True(got.Wait(3000));
             requester.StopAllRequests();
             requester.DataItemReceived -= handler;
             WebTool.Instance.Engine.PacketReceived -= capture;
+            return received;
+        }
 
-            Assert.True(got);
-            lock (expected) Assert.Contains(value, expected);
+        [Fact]
+        public void RequestedItemCarriesConvertedValueOfPacket()
+        {
+            // PacketType 3 (Filter 3 on 0x5A0) carries V_TCO_BSW: bytes 1 and 2 times 5/1024.
+            var expected = new List<double>();
+            RequesterDataItem item = ReceiveItem("V_TCO_BSW", 3, raw => raw * 5.0 / 1024, expected);
+            lock (expected) Assert.Contains(item.Value, expected);
+        }
+
+        [Fact]
+        public void ScaledItemShowsTheNumberOfItsScale()
+        {
+            // ENG_HOUR (Filter 9) is the raw count times 360 in seconds; its modifier's HOURS scale shows hours.
+            var expected = new List<double>();
+            RequesterDataItem item = ReceiveItem("ENG_HOUR", 9, raw => raw * 360.0 / 3600.0, expected);
+            Assert.Equal("h", item.Unit.ToString(item.UnitAbbreviate));
+            lock (expected) Assert.Contains(item.Unit.GetValue(item.Value), expected);
         }
 
         [Fact]

@@ -86,12 +86,14 @@ namespace GarriTec.Data.UnitEngine
         }
 
         /// <summary>
-        /// Returns the value after conversion to this unit
+        /// Returns the value after conversion to this unit, then by the unit's scale where the scale
+        /// has a conversion, so that the number agrees with the text ToString gives
         /// </summary>
         public double GetValue(double value)
         {
-            // With no conversion set, the value is already in this unit and is returned unchanged.
-            if (ConversionExpression != null) return ConversionExpression.ConvertData(value);
+            // With no conversion set, the value is already in this unit and is left unchanged.
+            if (ConversionExpression != null) value = ConversionExpression.ConvertData(value);
+            if (Scale != null && Scale.ConversionExpression != null) value = Scale.ConversionExpression.ConvertData(value);
             return value;
         }
 
