@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using ICSharpCode.SharpZipLib.Zip;
 using RenveVo.Forms;
 using Xunit;
 
@@ -58,6 +59,18 @@ namespace RenveVo.Tests
             Assert.Contains("not an OEM user", PasswordDialog.CheckUnlock("dealerpass"));
             WebTool.Instance.Authentication.Login("oem", "oempass");
             Assert.Null(PasswordDialog.CheckUnlock("oempass"));
+        }
+
+        [Fact]
+        public void BugReportUploadHoldsTheInfoAndTheProgramLog()
+        {
+            Program.Log.NLog.Info("Bug report test");
+            Program.UploadBugReport(false, false);
+
+            string report = Directory.GetFiles(Path.Combine(_services.Folder, "uploads"), "BugReport-*.zip").Single();
+            using (var zip = new ZipFile(report))
+                Assert.Equal(new[] { "info.txt", Path.GetFileName(Program.GetLogFilePath(Program.Log.NLog)[0]) },
+                    zip.Cast<ZipEntry>().Select(entry => entry.Name).Take(2));
         }
 
         [Fact]

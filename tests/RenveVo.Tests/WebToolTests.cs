@@ -1,7 +1,12 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using GarriTec;
 using GarriTec.Data.DataEngine;
 using GarriTec.Data.UnitEngine;
+using PRIVIVAN.DNL2.Core;
 using Xunit;
 
 // WebTool is one instance for the process, so tests that use it run one at a time.
@@ -75,6 +80,54 @@ namespace RenveVo.Tests
             Assert.Equal(20 * 8, names.Length);
             byte[] fifth = tool.CachedEcuId.FingerPrint[4].fp_calib_naming_blif_cu;
             Assert.Equal(new ArraySegment<byte>(names, 4 * 8, 8), fifth);
+        }
+
+        [Fact]
+        public void SavedEcuIdHoldsTheStandardItemsAndTheFingerprintRecords()
+        {
+            WebTool tool = Connected();
+            string file = Path.GetTempFileName();
+            ECUIDSaver.Save(file);
+            string[] lines = File.ReadAllLines(file);
+            File.Delete(file);
+
+            Assert.Contains("\tNVMY_VIN: FMX1ENG2023000417", lines);
+            byte[] names = tool.RequestECUId(WebTool.ECUIDItem.FpCalibNamingBlifCu, 1, 500);
+            Assert.Equal(Enumerable.Range(0, 20).Select(i => "\tfp_calib_naming_blif_cu: " + names.ToHexString(i * 8, 8)),
+                lines.Where(line => line.StartsWith("\tfp_calib_naming_blif_cu: ")));
+        }
+
+        [Fact]
+        public void DataInterfaceIsWrittenFromTheToolDatabase()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "DDI-" + Guid.NewGuid().ToString("N"));
+            string current = Environment.CurrentDirectory;
+            Directory.CreateDirectory(folder);
+            Environment.CurrentDirectory = folder;
+            try
+            {
+                DBProcessor.Process(WebTool.Instance.Configuration.DatabaseConnectionStrings[DataBaseType.WebTool]);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+            // The written assembly is named DDI too, so it is loaded in a domain of its own.
+            AppDomain domain = AppDomain.CreateDomain("DDI", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.SetData("DDI", Path.Combine(folder, "DDI.dll"));
+            domain.DoCallBack(ConvertWithWrittenDataInterface);
+            object converted = domain.GetData("converted");
+            AppDomain.Unload(domain);
+            Directory.Delete(folder, true);
+            Assert.Equal(212.0, converted);
+        }
+
+        private static void ConvertWithWrittenDataInterface()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            Type type = Assembly.LoadFile((string)domain.GetData("DDI")).GetType("RenveVo.DataEngine.UnitConversion_1");
+            if (type != null)
+                domain.SetData("converted", ((IUnitConversionExpression)Activator.CreateInstance(type)).ConvertData(100));
         }
 
         [Fact]
