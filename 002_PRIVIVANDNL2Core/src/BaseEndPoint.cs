@@ -26,6 +26,7 @@ namespace PRIVIVAN.DNL2.Core
 		protected System.Threading.Timer _dataAvailableTimer;
 		protected Semaphore _onDataAvailableSemaphore;
 		protected const int _numThreadsAllowedInOnDataAvailable = 1;
+		protected int _onDataAvailableSlotsTaken;
 
 		public event EventHandler<EndPointDataAvailableEventArgs> DataAvailable;
 		public event EventHandler<DeviceStateChangedArgs> DeviceStateChanged;
@@ -71,13 +72,14 @@ namespace PRIVIVAN.DNL2.Core
 		}
 
 		/// <summary>
-		/// Creates the locks and buffer fresh on every connect. This must run before any Receive or
+		/// Creates the locks and buffer fresh on every connect; the semaphore is made once and kept,
+		/// since a disconnect gives back every slot. This must run before any Receive or
 		/// WriteToDataBuffer.
 		/// </summary>
 		protected virtual void PreConnect(EndPointInfo endPointInfo)
 		{
 			_receiveLock = new object();
-			_onDataAvailableSemaphore = new Semaphore(_numThreadsAllowedInOnDataAvailable, _numThreadsAllowedInOnDataAvailable);
+			_onDataAvailableSemaphore = _onDataAvailableSemaphore ?? new Semaphore(_numThreadsAllowedInOnDataAvailable, _numThreadsAllowedInOnDataAvailable);
 			_dataBufferLock = new object();
 			_dataBuffer = new CircularBuffer<byte>(DATA_BUFFER_SIZE, true);
 		}
@@ -90,12 +92,15 @@ namespace PRIVIVAN.DNL2.Core
 
 		/// <summary>
 		/// Takes every semaphore slot, waiting up to 1.5 s each, so a running DataAvailable handler
-		/// can finish and no new one starts. Disconnect continues even if the wait times out.
+		/// can finish and no new one starts. Disconnect continues even if the wait times out; the
+		/// handler then gives its slot back itself.
 		/// </summary>
 		protected virtual void PreDisconnect()
 		{
+			_onDataAvailableSlotsTaken = 0;
 			for (int i = 0; i < _numThreadsAllowedInOnDataAvailable; ++i)
-				_onDataAvailableSemaphore.WaitOne(1500);
+				if (_onDataAvailableSemaphore.WaitOne(1500))
+					_onDataAvailableSlotsTaken++;
 		}
 
 		protected virtual void PostDisconnect()
@@ -103,11 +108,10 @@ namespace PRIVIVAN.DNL2.Core
 			_dataAvailableTimer.Change(Timeout.Infinite, Timeout.Infinite);
 			_dataAvailableTimer.Dispose();
 			_dataBuffer = null;
-			// The catch also covers a slot that PreDisconnect never obtained, where Release
-			// overfills the semaphore.
+			// Only the slots PreDisconnect obtained are released.
 			try
 			{
-				for (int i = 0; i < _numThreadsAllowedInOnDataAvailable; ++i)
+				for (int i = 0; i < _onDataAvailableSlotsTaken; ++i)
 					_onDataAvailableSemaphore.Release();
 			}
 			catch (Exception ex)
@@ -214,6 +218,13 @@ namespace PRIVIVAN.DNL2.Core
 		{
 			if (!this.disposed)
 			{
+				if (disposing)
+				{
+					if (Connected)
+						Disconnect();
+					if (_onDataAvailableSemaphore != null)
+						_onDataAvailableSemaphore.Close();
+				}
 				disposed = true;
 			}
 		}

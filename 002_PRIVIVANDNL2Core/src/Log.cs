@@ -194,16 +194,19 @@ namespace PRIVIVAN.DNL2.Core
         /// </summary>
         public static PRIVIVANLog GetLog( string name )
         {
-            // _logs is a plain Dictionary with no lock, while lookups happen on both callers'
-            // threads and the writer thread.
-            if( _logs.ContainsKey( name ) ) 
-                return _logs[ name ];
+            // _logs is a plain Dictionary, read on callers' threads and the writer thread, so
+            // every use of it holds its lock.
+            lock( _logs )
+            {
+                if( _logs.ContainsKey( name ) ) 
+                    return _logs[ name ];
 
-            // NLog's GetLogger is given the same name, so the NLog logger name and the _logs key
-            // always match.
-            PRIVIVANLog log = new PRIVIVANLog( name, NLog.LogManager.GetLogger( name ) );
-            _logs.Add( name, log );
-            return log;
+                // NLog's GetLogger is given the same name, so the NLog logger name and the _logs
+                // key always match.
+                PRIVIVANLog log = new PRIVIVANLog( name, NLog.LogManager.GetLogger( name ) );
+                _logs.Add( name, log );
+                return log;
+            }
         }
 
         /// <summary>
@@ -294,7 +297,9 @@ namespace PRIVIVAN.DNL2.Core
         {
             // Looked up by name on the writer thread; the entry was added by GetLog when the
             // PRIVIVANLog was created, so any name seen here is already in _logs.
-            Logger log = _logs[ info.Name ].NLog;
+            Logger log;
+            lock( _logs )
+                log = _logs[ info.Name ].NLog;
             // OverloadId picks the NLog call that matches the PRIVIVANLog method that queued the
             // entry; the numbers must stay in step with the PRIVIVANLogInfo constructors.
             switch( info.OverloadId )
