@@ -5,6 +5,7 @@ using PRIVIVAN.DNL2.Core;
 using System.Security;
 using GarriTec.Data.UnitEngine;
 using System.IO;
+using System.Globalization;
 using GarriTec.Data.DataEngine;
 using System.Reflection;
 using PRIVIVAN.DNL2.Core.Data;
@@ -280,16 +281,16 @@ namespace GarriTec.Data
             // Anything other than exactly one build-date row throws.
             if (results.Count == 1)
             {
-                return (DateTime.Parse((string)results[0]["Value"]));
+                return (DateTime.Parse((string)results[0]["Value"], CultureInfo.InvariantCulture));
             }
             else throw new Exception("");
         }
 
         public void SetDDIBuildDate(DateTime timestamp) 
         {
-            // The timestamp is written with the current culture's default text form, which
-            // GetDDIBuildDate parses back with the same culture.
-            _store.Update("Config", "Config.Value=\"" + timestamp + "\"", "Tag=\"DDI_Build\"");
+            // The timestamp is written in one fixed form, which GetDDIBuildDate parses back on a
+            // machine of any culture.
+            _store.Update("Config", "Config.Value=\"" + timestamp.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "\"", "Tag=\"DDI_Build\"");
         }
 
         /// <summary>

@@ -19,61 +19,73 @@ namespace ToolLib
             
             FileStream fileStreamIn                 = File.OpenRead(source);
             ICSharpCode.SharpZipLib.Zip.ZipInputStream zipInStream = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(fileStreamIn);
-            if(Directory.Exists(dest)==false)
+            try
             {
-                Directory.CreateDirectory(dest);
-            }
-            // destRoot is the absolute dest with one trailing separator, so the prefix test below
-            // cannot match a sibling folder such as "out2" when dest is "out".
-            string destRoot = Path.GetFullPath(dest);
-            if (!destRoot.EndsWith(Path.DirectorySeparatorChar.ToString()))
-            {
-                destRoot += Path.DirectorySeparatorChar;
-            }
-            ICSharpCode.SharpZipLib.Zip.ZipEntry entry;
-            while ((entry = zipInStream.GetNextEntry()) != null)
-            {
-                // An entry name that climbs out of dest with ".." is silently skipped rather than
-                // written.
-                if (!IsWithinFolder(destRoot, dest + Path.DirectorySeparatorChar + entry.Name))
+                if(Directory.Exists(dest)==false)
                 {
-                    continue;
+                    Directory.CreateDirectory(dest);
                 }
-
-                string directoryName = Path.GetDirectoryName(entry.Name);
-                string fileName      = Path.GetFileName(entry.Name);
- 
-                // create directory
-                if (directoryName.Length > 0)
+                // destRoot is the absolute dest with one trailing separator, so the prefix test below
+                // cannot match a sibling folder such as "out2" when dest is "out".
+                string destRoot = Path.GetFullPath(dest);
+                if (!destRoot.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 {
-                    Directory.CreateDirectory(dest + Path.DirectorySeparatorChar + directoryName);
+                    destRoot += Path.DirectorySeparatorChar;
                 }
- 
-                // Entries with an empty file name are folder entries; only their directory is
-                // created.
-                if (fileName != String.Empty)
+                ICSharpCode.SharpZipLib.Zip.ZipEntry entry;
+                while ((entry = zipInStream.GetNextEntry()) != null)
                 {
-                    FileStream fileStreamOut = File.Create(dest + Path.DirectorySeparatorChar + entry.Name);
- 
-                    int size;
-                    byte[] buffer = new byte[2048];
- 
-                    // Reading returns 0 at the end of the current entry, not the end of the
-                    // archive, so each entry is copied in 2048-byte chunks until then.
-                    while (true)
+                    // An entry name that climbs out of dest with ".." is silently skipped rather than
+                    // written.
+                    if (!IsWithinFolder(destRoot, dest + Path.DirectorySeparatorChar + entry.Name))
                     {
-                        size = zipInStream.Read(buffer, 0, buffer.Length);
-                        if (size > 0)
-                            fileStreamOut.Write(buffer, 0, size);
-                        else
-                            break;
+                        continue;
+                    }
+
+                    string directoryName = Path.GetDirectoryName(entry.Name);
+                    string fileName      = Path.GetFileName(entry.Name);
+ 
+                    // create directory
+                    if (directoryName.Length > 0)
+                    {
+                        Directory.CreateDirectory(dest + Path.DirectorySeparatorChar + directoryName);
                     }
  
-                    fileStreamOut.Close();
+                    // Entries with an empty file name are folder entries; only their directory is
+                    // created.
+                    if (fileName != String.Empty)
+                    {
+                        FileStream fileStreamOut = File.Create(dest + Path.DirectorySeparatorChar + entry.Name);
+ 
+                        int size;
+                        byte[] buffer = new byte[2048];
+ 
+                        // Reading returns 0 at the end of the current entry, not the end of the
+                        // archive, so each entry is copied in 2048-byte chunks until then. The files
+                        // are closed even when a read or a write fails.
+                        try
+                        {
+                            while (true)
+                            {
+                                size = zipInStream.Read(buffer, 0, buffer.Length);
+                                if (size > 0)
+                                    fileStreamOut.Write(buffer, 0, size);
+                                else
+                                    break;
+                            }
+                        }
+                        finally
+                        {
+                            fileStreamOut.Close();
+                        }
+                    }
                 }
             }
-            zipInStream.Close();
-            fileStreamIn.Close();
+            finally
+            {
+                zipInStream.Close();
+                fileStreamIn.Close();
+            }
             
         }
 
