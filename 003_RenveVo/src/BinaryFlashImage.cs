@@ -174,10 +174,11 @@ namespace RenveVo
             }
 
             // Load the file
-            BinaryReader reader = new BinaryReader(File.Open(file, FileMode.Open));
-
-            // Read the data from the file.
-            this.Read(reader);
+            using (BinaryReader reader = new BinaryReader(File.Open(file, FileMode.Open)))
+            {
+                // Read the data from the file.
+                this.Read(reader);
+            }
         }
 
         /// <summary>
@@ -217,14 +218,18 @@ namespace RenveVo
             string fullfile = reader.ReadToEnd();
             reader.Close();
 
+            // The scan steps back one character at a time, so it finds the marker whatever the
+            // line ends and lengths are.
             int location = fullfile.Length-2;
             while (true)
             {
+                if (location < 0)
+                    throw new InvalidDataException("The file holds no S3 record.");
                 string thischr = fullfile[location].ToString() + fullfile[location + 1].ToString();
-                location = location - 2;
+                location = location - 1;
                 if (thischr == "S3")
                     break;
-                currentRecord.Insert(0, thischr);
+                currentRecord.Insert(0, thischr[1]);
             }
 
             // Get the last S3 type record

@@ -34,7 +34,10 @@ namespace RenveVo
 
         public void Clear()
         {
-            _cache.Clear();
+            lock (_syncRoot)
+            {
+                _cache.Clear();
+            }
         }
     }
 }

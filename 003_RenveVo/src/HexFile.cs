@@ -94,16 +94,18 @@ namespace RenveVo
             string file_bytes = sr.ReadToEnd();
             sr.Close();
 
-            // Trailing line breaks after the last record are collected into the buffer, so the
-            // substring offsets assume a particular line ending layout.
+            // Trailing line breaks after the last record are collected into the buffer too. The scan
+            // steps back one character at a time, so it finds the marker whatever the line ends
+            // and lengths are.
             int total_num_characters = file_bytes.Length - 2;
 
             while (true)
             {
+                if (total_num_characters < 0) { throw new InvalidDataException("The file holds no S3 record."); }
                 line = file_bytes[total_num_characters].ToString() + file_bytes[total_num_characters + 1].ToString();
-                total_num_characters -= 2;
+                total_num_characters -= 1;
                 if (line == "S3") { break; }
-                s.Insert(0, line);
+                s.Insert(0, line[1]);
             }
 
             string q = s.ToString();

@@ -665,7 +665,7 @@ namespace RenveVo
             _userAskedForDealerId = true;
             // The flag is set before the dialog, so the prompt appears at most once per form
             // lifetime whatever the answer. No is the default button, and only Yes returns true.
-            return PRIVIVANMessageBox.Show("User login is required so that this software may be updated.<br /><br /><b>Would you like to do this now?</b>", PRIVIVANMessageBox.PRIVIVANMessageBoxButton.No) == PRIVIVANMessageBox.PRIVIVANMessageBoxResult.Yes;
+            return PRIVIVANMessageBox.Show("User login is required so that this software may be updated.<br /><br /><b>Would you like to do this now?</b>", PRIVIVANMessageBox.PRIVIVANMessageBoxButton.Yes | PRIVIVANMessageBox.PRIVIVANMessageBoxButton.No) == PRIVIVANMessageBox.PRIVIVANMessageBoxResult.Yes;
         }
 
     }

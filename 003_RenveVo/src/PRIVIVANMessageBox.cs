@@ -21,13 +21,13 @@ namespace RenveVo
         [Flags]
         public enum PRIVIVANMessageBoxButton : int
         {
-            Ok = 0x0,
-            Cancel = 0x1,
-            Yes = 0x2,
-            No = 0x3,
-            Retry = 0x4,
-            Abort = 0x5,
-            Ignore = 0x6
+            Ok = 0x1,
+            Cancel = 0x2,
+            Yes = 0x4,
+            No = 0x8,
+            Retry = 0x10,
+            Abort = 0x20,
+            Ignore = 0x40
         }
 
         public enum PRIVIVANMessageBoxResult : int
@@ -155,7 +155,7 @@ namespace RenveVo
             // Several options share one designer button (Ok, Yes and Retry use buttonOk; Cancel,
             // No and Ignore use buttonCancel), so the order of these checks matters: a later
             // EnableButton call overwrites the text, image and Tag of an earlier one.
-            if ((buttons & PRIVIVANMessageBoxButton.Ok) == 0)
+            if ((buttons & PRIVIVANMessageBoxButton.Ok) == PRIVIVANMessageBoxButton.Ok)
             {
                 EnableButton(MessageBox, PRIVIVANMessageBoxButton.Ok);
             }

@@ -289,9 +289,9 @@ namespace RenveVo
 
                 if (currentVersionNums.Length >= 3 && exeVersionNums.Length >= 3)
                 {
-                    if (Convert.ToInt32(exeVersionNums[0]) >= Convert.ToInt32(currentVersionNums[0]) &&
-                        Convert.ToInt32(exeVersionNums[1]) >= Convert.ToInt32(currentVersionNums[1]) &&
-                        Convert.ToInt32(exeVersionNums[2]) > Convert.ToInt32(currentVersionNums[2]))
+                    // The parts are compared in order, major first.
+                    if (new Version(Convert.ToInt32(exeVersionNums[0]), Convert.ToInt32(exeVersionNums[1]), Convert.ToInt32(exeVersionNums[2])) >
+                        new Version(Convert.ToInt32(currentVersionNums[0]), Convert.ToInt32(currentVersionNums[1]), Convert.ToInt32(currentVersionNums[2])))
                     {
                         // use the program version instead if they are equal in releases.
                         currentVersion = Program.VersionString;

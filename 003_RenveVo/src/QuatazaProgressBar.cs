@@ -32,19 +32,18 @@ namespace RenveVo
         /// <param name="e">The <see cref="PaintEventArgs"/></param>
         protected override void OnPaint(PaintEventArgs e)
         {
-            Rectangle rec = e.ClipRectangle;
+            Rectangle rec = ClientRectangle;
 
-            // The filled width scales with Value over Maximum, less 4 pixels for the border. When
-            // Maximum is zero, the division gives a non-finite value, so the cast result is not
-            // defined.
-            rec.Width = (int)(rec.Width * ((double)Value / (double)Maximum)) - 4;
+            // The filled width scales with Value's place between Minimum and Maximum, less 4 pixels
+            // for the border. An empty range fills nothing.
+            rec.Width = Maximum > Minimum ? (int)(rec.Width * ((double)(Value - Minimum) / (Maximum - Minimum))) - 4 : 0;
             if (ProgressBarRenderer.IsSupported)
             {
-                ProgressBarRenderer.DrawHorizontalBar(e.Graphics, e.ClipRectangle);
+                ProgressBarRenderer.DrawHorizontalBar(e.Graphics, ClientRectangle);
             }
             rec.Height = rec.Height - 4;
-            // Fills at an inset of 2 pixels from the control's origin. The width comes from the
-            // clip rectangle, which can be smaller than the full control during a partial repaint.
+            // Fills at an inset of 2 pixels from the control's origin. The size comes from the
+            // whole control, so a partial repaint draws the same bar.
             e.Graphics.FillRectangle(_brush, 2, 2, rec.Width, rec.Height);
         }
     }

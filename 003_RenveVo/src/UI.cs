@@ -19,12 +19,12 @@ namespace RenveVo
             /// <summary>
             /// Defines the CenterX
             /// </summary>
-            CenterX = 0,
+            CenterX = 1,
 
             /// <summary>
             /// Defines the CenterY
             /// </summary>
-            CenterY = 1
+            CenterY = 2
         }
 
         /// <summary>
@@ -39,9 +39,7 @@ namespace RenveVo
             int x = controlToCenter.Location.X;
             int y = controlToCenter.Location.Y;
 
-            // CenterX is 0, so this test is always true, and the X position is centered for every
-            // value of axis.
-            if ((axis & CenterAxis.CenterX) == 0)
+            if ((axis & CenterAxis.CenterX) == CenterAxis.CenterX)
             {
                 // The result is relative to the other control's client area. relativeToOther adds
                 // the other control's location for siblings in the same parent.
@@ -55,7 +53,7 @@ namespace RenveVo
 
             if (relativeToOther)
             {
-                if ((axis & CenterAxis.CenterX) == 0)
+                if ((axis & CenterAxis.CenterX) == CenterAxis.CenterX)
                 {
                     x = x + other.Location.X;
                 }

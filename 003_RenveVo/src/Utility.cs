@@ -75,7 +75,7 @@ namespace RenveVo
         /// </summary>
         /// <param name="delay">The <see cref="int"/></param>
         /// <param name="action">The <see cref="Action"/></param>
-        /// <param name="args">The <see cref="object[]"/></param>
+        /// <param name="args">Not passed on: an <see cref="Action"/> takes no arguments.</param>
         public static void DelayCall(int delay, Action action, params object[] args)
         {
             ThreadPool.QueueUserWorkItem(state =>
@@ -83,7 +83,7 @@ namespace RenveVo
                     Thread.Sleep(delay);
                     // The action runs on a thread-pool thread, so any user-interface work has to
                     // be marshalled back to the UI thread.
-                    action.DynamicInvoke(args);
+                    action();
                 });
         }
     }

@@ -80,6 +80,27 @@ namespace RenveVo.Tests
         }
 
         [Fact]
+        public void PacketIsAskedForAtTheFastestIntervalOfItsItems()
+        {
+            IDataRequester requester = Requester;
+            int replies = 0;
+            EventHandler<PacketReceivedEventArgs> count = (sender, e) =>
+            {
+                var frame = e.Data as CANPacket;
+                if (frame != null && frame.StandardId == 0x5A0 && frame.Payload[0] == 3)
+                    Interlocked.Increment(ref replies);
+            };
+            WebTool.Instance.Engine.PacketReceived += count;
+            // Both items read PacketType 3; the second, slower one must not slow the first.
+            requester.RequestItemByTag("V_TCO_BSW", 100);
+            requester.RequestItemByTag("V_VBR_BSW", 3000);
+            Thread.Sleep(2000);
+            requester.StopAllRequests();
+            WebTool.Instance.Engine.PacketReceived -= count;
+            Assert.True(replies >= 5, replies + " replies");
+        }
+
+        [Fact]
         public void RecordingReplaysItsValues()
         {
             IDataRequester requester = Requester;

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using PRIVIVAN.DNL2.Core.Devices;
 using PRIVIVAN.DNL2.Core.EndPoints;
 using Xunit;
@@ -79,7 +81,26 @@ namespace RenveVo.Tests
         public void HexFileEndAddressIsPastTheLastDataByte()
         {
             // The last record has count 0x15 at 0x1FFF0: 4 address bytes, 16 data bytes, checksum.
-            Assert.Equal(0x20000u, HexFile.FindLargestAddress(WriteSRecords(0x1FFF0, new byte[16])));
+            string file = WriteSRecords(0x1FFF0, new byte[16]);
+            Assert.Equal(0x20000u, HexFile.FindLargestAddress(file));
+            // The same records with line feeds alone and no line break after the last record.
+            File.WriteAllText(file, File.ReadAllText(file).Replace("\r\n", "\n").TrimEnd());
+            Assert.Equal(0x20000u, HexFile.FindLargestAddress(file));
+        }
+
+        [Fact]
+        public void ProgressBarRepaintedInPartShowsTheWholeProgress()
+        {
+            using (var bar = new QuatazaProgressBar { Size = new Size(204, 20), Minimum = 100, Maximum = 300, Value = 200 })
+            using (var image = new Bitmap(204, 20))
+            using (Graphics graphics = Graphics.FromImage(image))
+            {
+                // Half of the range, repainted in a strip 50 pixels wide: 204 / 2 - 4 pixels of fill.
+                typeof(QuatazaProgressBar).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(bar, new object[] { new PaintEventArgs(graphics, new Rectangle(0, 0, 50, 20)) });
+                int filled = Enumerable.Range(0, 204).Count(x => image.GetPixel(x, 10).ToArgb() == Color.Green.ToArgb());
+                Assert.Equal(98, filled);
+            }
         }
     }
 }

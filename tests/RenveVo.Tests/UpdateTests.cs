@@ -61,6 +61,27 @@ namespace RenveVo.Tests
         }
 
         [Fact]
+        public void PendingUpdateOlderThanTheProgramIsNotReported()
+        {
+            WebTool tool = WebTool.Instance;
+            Directory.CreateDirectory(tool.Configuration.UserUpdatesPath);
+            // The program is 1.0.0: higher in its major part, lower in the others.
+            File.WriteAllText(tool.Configuration.UpdateManifestFile, "<manifest version=\"0.9.9\"><files /></manifest>");
+            try
+            {
+                tool.Configuration.UpdatesPending = true;
+                tool.Updater.RefreshManifest();
+                Assert.Equal("0.9.9", tool.Updater.CurrentManifest.Version);
+                Assert.Equal(Program.VersionString, tool.Updater.GetVersionStringForUpdate());
+            }
+            finally
+            {
+                tool.Configuration.UpdatesPending = false;
+                Directory.Delete(tool.Configuration.UserUpdatesPath, true);
+            }
+        }
+
+        [Fact]
         public void SavedLogLevelHoldsWhenTheConfigurationIsReadAgain()
         {
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NLog.config");

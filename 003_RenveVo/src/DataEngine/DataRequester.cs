@@ -405,9 +405,10 @@ namespace RenveVo.DataEngine
 
                 }
 
+                // A packet is polled at the fastest interval of the items that read it.
                 if (_requestedPackets.ContainsKey(dataItem.PacketId))
                 {
-                    _requestedPackets[dataItem.PacketId].Interval = interval;
+                    _requestedPackets[dataItem.PacketId].Interval = Math.Min(_requestedPackets[dataItem.PacketId].Interval, interval);
                 }
                 else
                 {
@@ -783,10 +784,8 @@ namespace RenveVo.DataEngine
                 {
                     foreach (byte filterByte in filterBytes)
                     {
-                        // offset plus the filter length must not exceed the payload length,
-                        // otherwise indexing throws. In HandlePacket that exception is logged and
-                        // rethrown on the receive thread.
-                        if (packetPayload[currentOffset++] != filterByte)
+                        // A payload too short for the filter does not match.
+                        if (currentOffset >= packetPayload.Length || packetPayload[currentOffset++] != filterByte)
                         {
                             match = false;
                             break;

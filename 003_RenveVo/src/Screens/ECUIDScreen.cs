@@ -469,11 +469,12 @@ namespace RenveVo.Screens
             MainForm.Instance.EnableStatusProgressBar(true);
             MainForm.Instance.SetNavigationEnabled(false);
 
+            Exception saveError = null;
             Action onSaveFinished = new Action(() =>
             {
                 this.Invoke(() =>
                 {
-                    MessageBox.Show("ECU ID Saved Successfully Saved");
+                    MessageBox.Show(saveError == null ? "ECU ID Saved Successfully Saved" : "The ECU ID could not be saved: " + saveError.Message);
 
                     // reset screen
                     MainForm.Instance.SetScreenEnabled(true);
@@ -491,7 +492,11 @@ namespace RenveVo.Screens
                     // save
                     ECUIDSaver.Save(saveFileDialog1.FileName);
                 }
-                catch(Exception) { }
+                catch(Exception ex)
+                {
+                    Program.Log.ErrorException("Failed to save the ECU ID.", ex);
+                    saveError = ex;
+                }
                 finally
                 {
                     onSaveFinished();
