@@ -16,9 +16,9 @@ namespace RenveVo
             // Note this will cause files to be overwritten
             using ( StreamWriter sw = new StreamWriter(System.IO.File.Create(filename)) )
             {
-                // Any exception that escapes a section silently ends the report at that point, so
-                // later sections and the footer are left out. Sections are written in the order
-                // they appear in the file.
+                // Any exception that escapes a section ends the report at that point, so later
+                // sections and the footer are left out, and is passed on to the caller. Sections
+                // are written in the order they appear in the file.
                 try
                 {
                     WriteFileHeader(sw);
@@ -30,6 +30,7 @@ namespace RenveVo
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
                 finally
                 {

@@ -171,11 +171,11 @@ namespace RenveVo
                             // This step skips one line break character, and a following '\n' is
                             // skipped as well, so CRLF and LF endings both reach the next record.
                             pos++;
-                            if (file_bytearray[pos] == '\n')
+                            if (pos < file_bytearray.Length && file_bytearray[pos] == '\n')
                             {
                                 pos++;
                             }
-                            if (file_bytearray[pos] == 's' || file_bytearray[pos] == 'S')
+                            if (pos < file_bytearray.Length && (file_bytearray[pos] == 's' || file_bytearray[pos] == 'S'))
                             {
                                 returnBool = true;
                             }

@@ -467,7 +467,8 @@ namespace RenveVo
                 {
                     e.Handled = true;
                     // L opens the dialog to lock the tool, and U opens it to unlock.
-                    new PasswordDialog() {LockTool = e.KeyCode == Keys.L}.ShowDialog();
+                    using (var dialog = new PasswordDialog() {LockTool = e.KeyCode == Keys.L})
+                        dialog.ShowDialog();
                 }
                 else if (e.KeyCode == Keys.B)
                 {
@@ -574,8 +575,11 @@ namespace RenveVo
                 {
                     if (displayed)
                     {
-                        var icon = System.Drawing.Icon.FromHandle(global::RenveVo.Properties.Resources.object_unlocked_2.GetHicon());
-                        TaskbarManager.Instance.SetOverlayIcon(icon, "Unlocked");
+                        // The taskbar keeps its own copy, so the icon and its handle are released here.
+                        IntPtr handle = global::RenveVo.Properties.Resources.object_unlocked_2.GetHicon();
+                        using (var icon = System.Drawing.Icon.FromHandle(handle))
+                            TaskbarManager.Instance.SetOverlayIcon(icon, "Unlocked");
+                        PRIVIVAN.Win32.NativeAPI.User32.DestroyIcon(handle);
                     }
                     else
                     {

@@ -240,6 +240,7 @@ namespace RenveVo
             UserName = "";
             DealerId = 0;
             SessionId = "";
+            Privileges = UserPrivilege.None;
         }
         #endregion METHODS
 

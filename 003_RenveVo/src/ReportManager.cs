@@ -139,8 +139,8 @@ namespace RenveVo
         {
             // Each call consumes one page stream. HasMorePages stays true until every rendered
             // page has been drawn.
-            Metafile pageImage = new Metafile(_streams[_currentPage++]);
-            ev.Graphics.DrawImage(pageImage, ev.PageBounds);
+            using (Metafile pageImage = new Metafile(_streams[_currentPage++]))
+                ev.Graphics.DrawImage(pageImage, ev.PageBounds);
             ev.HasMorePages = _currentPage < _streams.Count;
         }
 

@@ -137,8 +137,11 @@ namespace RenveVo
             {
                 // Each invalidation rebuilds the brush at the current size but keeps the two
                 // colours of the brush it replaces. A brush assigned through BackgroundBrush
-                // therefore keeps its colours and is stretched to fill this screen.
+                // therefore keeps its colours and is stretched to fill this screen. The old brush is
+                // then released.
+                LinearGradientBrush oldBrush = _backgroundBrush;
                 _backgroundBrush = new LinearGradientBrush(new Rectangle(0, 0, Width, Height), _backgroundBrush.LinearColors[0], _backgroundBrush.LinearColors[1], LinearGradientMode.Vertical);
+                oldBrush.Dispose();
             }
         }
 

@@ -168,11 +168,17 @@ namespace RenveVo
                         _activeScreen = screen;
 
                         UI.SuspendDrawing(_activeScreen);
-                        if (ScreenChanged != null)
+                        try
                         {
-                            ScreenChanged(_activeScreen, prevScreen);
+                            if (ScreenChanged != null)
+                            {
+                                ScreenChanged(_activeScreen, prevScreen);
+                            }
                         }
-                        UI.ResumeDrawing(_activeScreen);
+                        finally
+                        {
+                            UI.ResumeDrawing(_activeScreen);
+                        }
                     }
                     catch (Exception e)
                     {
@@ -242,7 +248,7 @@ namespace RenveVo
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return _screens.GetEnumerator();
+            return GetEnumerator();
         }
 
         private ScreenBase FindScreen(Object activator)

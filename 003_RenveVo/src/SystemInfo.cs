@@ -168,8 +168,7 @@ namespace RenveVo
                 // 4194304 KB free logs "4GB / 8GB".
                 Program.Log.Log(level, "Physical Memory: " + ((Convert.ToDouble(TotalPhysicalMemory) - Convert.ToDouble(FreePhysicalMemory)) / 1048576).ToString("0.##") + "GB" + " / " + (Convert.ToDouble(TotalPhysicalMemory) / 1048576).ToString("0.##") + "GB");
             }
-            // line is not cleared here, so if the CPU name is empty, the CPU details are added
-            // onto the operating system text.
+            line = "";
             if (!string.IsNullOrEmpty(ProcessorName))
             {
                 line = "CPU: " + ProcessorName + ", ";
@@ -197,20 +196,25 @@ namespace RenveVo
 
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from " + query);
-                ManagementObjectCollection collection = searcher.Get();
-
-                foreach (ManagementBaseObject obj in collection)
+                // The searcher, the collection and each object it returns hold native resources,
+                // so each is disposed.
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from " + query))
+                using (ManagementObjectCollection collection = searcher.Get())
                 {
-                    ManagementObject mo = (ManagementObject)obj;
-                    foreach (PropertyData prop in mo.Properties)
+                    foreach (ManagementBaseObject obj in collection)
                     {
-                        // Dictionary.Add throws if a key repeats, for example when a query returns
-                        // more than one object that has the same field. The catch below then logs
-                        // the error and returns only the fields read so far.
-                        if (fields.Contains(prop.Name) && prop.Value != null)
+                        using (ManagementObject mo = (ManagementObject)obj)
                         {
-                            result.Add(prop.Name, prop.Value.ToString().Trim());
+                            foreach (PropertyData prop in mo.Properties)
+                            {
+                                // Dictionary.Add throws if a key repeats, for example when a query returns
+                                // more than one object that has the same field. The catch below then logs
+                                // the error and returns only the fields read so far.
+                                if (fields.Contains(prop.Name) && prop.Value != null)
+                                {
+                                    result.Add(prop.Name, prop.Value.ToString().Trim());
+                                }
+                            }
                         }
                     }
                 }

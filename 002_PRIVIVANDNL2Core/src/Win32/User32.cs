@@ -13,5 +13,8 @@ namespace PRIVIVAN.Win32.NativeAPI
 
 		[DllImport("user32.dll")]
 		public static extern IntPtr SendMessage(IntPtr hWnd, int msg, bool wParam, int lParam);
+
+		[DllImport("user32.dll")]
+		public static extern bool DestroyIcon(IntPtr hIcon);
 	}
 }
