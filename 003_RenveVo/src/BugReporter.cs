@@ -102,35 +102,41 @@ namespace RenveVo
             // Create the zip file
             Stream zip = ZipFile.CreateZip(filename);
 
-            // Add the files
-            ZipFile.Add(zip, description, "info.txt");
-            AddLogToZip(zip, Program.Log.NLog);
-            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Vehicle Communications").NLog);
-            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("DNL").NLog);
-            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Updater").NLog);
-            AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Data Items").NLog);
-            if (!Settings.Default.ReportAllFlashLogs)
+            // The zip is closed and the info file deleted even when a file cannot be added.
+            try
             {
-                AddLogToZip(zip, Program.FlashLog.NLog);
-            }
-            else
-            {
-                // Add all flash logs found in the flash log directory
-                var logFiles = Program.GetLogFilePath(Program.FlashLog.NLog);
-                if (logFiles.Count > 0)
+                // Add the files
+                ZipFile.Add(zip, description, "info.txt");
+                AddLogToZip(zip, Program.Log.NLog);
+                AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Vehicle Communications").NLog);
+                AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("DNL").NLog);
+                AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Updater").NLog);
+                AddLogToZip(zip, PRIVIVAN.DNL2.Core.Log.GetLog("Data Items").NLog);
+                if (!Settings.Default.ReportAllFlashLogs)
                 {
-                    string dir = Path.GetDirectoryName(logFiles[0]);
-                    foreach(var f in Directory.EnumerateFiles(dir))
+                    AddLogToZip(zip, Program.FlashLog.NLog);
+                }
+                else
+                {
+                    // Add all flash logs found in the flash log directory
+                    var logFiles = Program.GetLogFilePath(Program.FlashLog.NLog);
+                    if (logFiles.Count > 0)
                     {
-                        string inZip = Path.GetFileName(f);
-                        if (inZip.StartsWith($"flash-"))
-                            ZipFile.Add(zip, f, Path.GetFileName(f));
+                        string dir = Path.GetDirectoryName(logFiles[0]);
+                        foreach(var f in Directory.EnumerateFiles(dir))
+                        {
+                            string inZip = Path.GetFileName(f);
+                            if (inZip.StartsWith($"flash-"))
+                                ZipFile.Add(zip, f, Path.GetFileName(f));
+                        }
                     }
                 }
             }
-
-            ZipFile.CloseZip(zip);
-            File.Delete(description);
+            finally
+            {
+                ZipFile.CloseZip(zip);
+                File.Delete(description);
+            }
         }
 
         /// <summary>

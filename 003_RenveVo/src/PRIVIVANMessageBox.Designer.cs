@@ -17,6 +17,10 @@ namespace RenveVo
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                _backgroundBrush.Dispose();
+            }
             base.Dispose(disposing);
         }
 

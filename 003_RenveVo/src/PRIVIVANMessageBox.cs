@@ -204,6 +204,7 @@ namespace RenveVo
             BeginFadeAnimation(MessageBox);
             MessageBox.ShowInTaskbar = false;
             MessageBox.ShowDialog();
+            MessageBox.Dispose();
             return MessageBox._result;
         }
 
@@ -316,9 +317,11 @@ namespace RenveVo
             if (Width > 0 && Height > 0)
             {
                 // The brush is rebuilt at the current size, reusing the colours of the previous
-                // brush, so the gradient always spans the whole form.
+                // brush, so the gradient always spans the whole form. The old brush is then released.
+                LinearGradientBrush oldBrush = _backgroundBrush;
                 _backgroundBrush = new LinearGradientBrush(new Rectangle(0, 0, Width, Height), _backgroundBrush.LinearColors[0],
                     _backgroundBrush.LinearColors[1], LinearGradientMode.Vertical);
+                oldBrush.Dispose();
             }
         }
 
@@ -371,6 +374,8 @@ namespace RenveVo
                 _transparentForm.Size = MainForm.Instance.Size;
                 if (!_transparentForm.Visible)
                 {
+                    // The fade needs a shown overlay, so one shown only now takes the final opacity.
+                    _transparentForm.Opacity = TARGETOPACITY;
                     _transparentForm.Show(MainForm.Instance);
                 }
                 _transparentForm.Location = MainForm.Instance.Location;

@@ -7,6 +7,7 @@ namespace RenveVo
     using System.Linq;
     using System.Reflection;
     using System.Text;
+    using System.Text.RegularExpressions;
     using System.Threading;
     using System.Xml.Linq;
 
@@ -162,18 +163,19 @@ namespace RenveVo
                                 Assembly executingAssembly = Assembly.GetExecutingAssembly();
                                 StringBuilder clientArgs = new StringBuilder();
 
-                                // Pass the current command line arguments on to the relaunched application.
+                                // Pass the current command line arguments on to the relaunched application,
+                                // each quoted so that spaces and quotes in it survive.
                                 string[] commandLineArgs = Environment.GetCommandLineArgs();
                                 for (int i = 1; i < commandLineArgs.Length; i++)
                                 {
-                                    clientArgs.Append(commandLineArgs[i] + " ");
+                                    clientArgs.Append(QuoteArgument(commandLineArgs[i]) + " ");
                                 }
 
                                 // Build the argument list
                                 string arguments = "ul=\"" + WebTool.Instance.Configuration.UserUpdatesPath + // Update files path
                                                    "\" wt=\"" + executingAssembly.Location + // Launch target
-                                                   "\" cl=\"" + clientArgs.ToString().Trim() + // arguments to the launch target.
-                                                   "\" cmd=\"copy\""; // Current install operation.
+                                                   "\" cl=" + QuoteArgument(clientArgs.ToString().Trim()) + // arguments to the launch target.
+                                                   " cmd=\"copy\""; // Current install operation.
 
                                 if (Process.Start(new ProcessStartInfo(updaterSource, arguments)) == null)
                                 {
@@ -319,6 +321,15 @@ namespace RenveVo
             {
                 Program.Log.ErrorException("Failed to clean up bad update.", ex);
             }
+        }
+
+        /// <summary>
+        /// Quotes a value as one command line argument: a quote is escaped with a backslash, and
+        /// the backslashes before a quote or the closing quote are doubled.
+        /// </summary>
+        private static string QuoteArgument(string value)
+        {
+            return "\"" + Regex.Replace(value, @"(\\*)(""|$)", m => m.Groups[1].Value + m.Groups[1].Value + (m.Groups[2].Value.Length > 0 ? "\\\"" : "")) + "\"";
         }
 
         /// <summary>

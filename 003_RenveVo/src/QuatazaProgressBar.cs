@@ -46,5 +46,12 @@ namespace RenveVo
             // whole control, so a partial repaint draws the same bar.
             e.Graphics.FillRectangle(_brush, 2, 2, rec.Width, rec.Height);
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                _brush.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }

@@ -178,9 +178,10 @@ namespace RenveVo.DataEngine
                 if (disposing)
                 {
                     StopAllRequests();
-                    // Entering and leaving the write lock waits for any reader or writer still
-                    // inside before the recorder is torn down. Timer callbacks that start later
-                    // are not blocked.
+                    // The timers start no more callbacks. Entering and leaving the write lock waits
+                    // for any reader or writer still inside before the recorder is torn down.
+                    _requestTimer.Dispose();
+                    _updateTimer.Dispose();
                     _lock.EnterWriteLock();
                     _lock.ExitWriteLock();
 
@@ -382,6 +383,7 @@ namespace RenveVo.DataEngine
         private void RequestDataItem(DataItemDescriptor dataItem, int interval, bool enableTimers = true)
         {
             _lock.EnterWriteLock();
+            bool firstItem = _requestedDataItems.Count() == 0;
 
             try
             {
@@ -471,10 +473,10 @@ namespace RenveVo.DataEngine
             finally
             {
                 // This runs in finally, even if the request threw. Handlers are attached only when
-                // the count is exactly 1, so the first item subscribes once and later items do not
-                // add duplicates. The same engine object gets two handlers through two casts, so a
-                // CANPacket can be handled twice.
-                if (_requestedDataItems.Count() == 1)
+                // the first item has just been added, so neither later items nor a new request of
+                // that item add duplicates. The same engine object gets two handlers through two
+                // casts, so a CANPacket can be handled twice.
+                if (firstItem && _requestedDataItems.Count() == 1)
                 {
                     _engine.PacketReceived += new EventHandler<PacketReceivedEventArgs>(_engine_PacketReceived);
                     ((CANEngine)this._engine).PacketReceived += new EventHandler<PacketReceivedEventArgs>(this.Requester_PacketReceived);
@@ -1025,8 +1027,11 @@ namespace RenveVo.DataEngine
                 {
                     ((CANEngine)_engine).Send((short)0x500, request.Descriptor.Message);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    // No reply can come to a request that was not sent.
+                    Log.ErrorException("Failed to send the request for packet " + request.Descriptor.Tag, ex);
+                    continue;
                 }
 
                 // Each request waits until a response arrives after its send or until
@@ -1121,8 +1126,19 @@ namespace RenveVo.DataEngine
                 item.Value = activity.Value;
 
                 // The first recorded value for an unknown tag registers it with interval 0 and no
-                // timers. Later stop activities then find it by tag.
-                if (!this.ItemsRequested.ContainsKey(item.Tag))
+                // timers. Later stop activities then find it by tag. The tags are read under the
+                // lock, as other threads add and remove requests.
+                bool requested;
+                _lock.EnterReadLock();
+                try
+                {
+                    requested = _itemsRequested.ContainsKey(item.Tag);
+                }
+                finally
+                {
+                    _lock.ExitReadLock();
+                }
+                if (!requested)
                 {
                     this.RequestDataItem(WebTool.Instance.SelectedEcu.Data.GetDataItemByTagName(item.Tag), 0, false);
                 }

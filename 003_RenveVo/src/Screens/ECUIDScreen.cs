@@ -326,6 +326,7 @@ namespace RenveVo.Screens
         private void ReadFingerPrintItem(WebTool.ECUIDItem item)
         {
             byte[] data = null;
+            int i = 0;
             try
             {
                 // read item
@@ -335,13 +336,18 @@ namespace RenveVo.Screens
                 var recordSize = this._fingerPrint[0][item].Length;  // find out how many bytes we are reading for the fp item (since item can be larger than a record)
                 // Items larger than one record are split evenly across consecutive records: record
                 // i takes bytes [i*recordSize, (i+1)*recordSize) of the reply. A short or null
-                // reply throws inside the copy, the exception is swallowed, and the records not
-                // yet filled keep their freshly allocated contents.
+                // reply throws inside the copy; the exception is logged, and the records not yet
+                // filled lose the item, so the grid shows them as no data.
                 var numberOfRecords = FingerPrintRecord.GetNumberOfRecordsForItem(item);
-                for (int i = 0; i < numberOfRecords; i++)
+                for (i = 0; i < numberOfRecords; i++)
                     Array.Copy(data, i * recordSize, this._fingerPrint[i][item], 0, recordSize);
             }
-            catch (Exception) { }
+            catch (Exception e)
+            {
+                Program.Log.DebugException("Error reading finger print item " + item + ".", e);
+                for (; i < FingerPrintRecord.GetNumberOfRecordsForItem(item); i++)
+                    this._fingerPrint[i][item] = null;
+            }
         }
 
         /// <summary>
