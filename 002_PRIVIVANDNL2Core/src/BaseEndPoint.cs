@@ -161,12 +161,12 @@ namespace PRIVIVAN.DNL2.Core
 		/// </summary>
 		protected virtual void OnDataAvailable(object sender, EndPointDataAvailableEventArgs e)
 		{
-			bool _onDataAvailableInvoked = false;
+			bool invoked = false;
 			try
 			{
 				if (!_onDataAvailableSemaphore.WaitOne(0))
 					return;
-				_onDataAvailableInvoked = true;
+				invoked = true;
 				EventHandler<EndPointDataAvailableEventArgs> dataAvailableCopy = DataAvailable;
 				if (dataAvailableCopy != null)
 					dataAvailableCopy(sender, e);
@@ -178,7 +178,7 @@ namespace PRIVIVAN.DNL2.Core
 			}
 			finally
 			{
-				if (_onDataAvailableInvoked)
+				if (invoked)
 					_onDataAvailableSemaphore.Release();
 			}
 		}

@@ -14,7 +14,7 @@ namespace PRIVIVAN.DNL2.Core
 
 		#region Nested types.
 
-		public enum CaseSensitiviy
+		public enum CaseSensitivity
 		{
             CaseInsensitive,
 			CaseSensitive

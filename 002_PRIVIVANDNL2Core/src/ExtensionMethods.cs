@@ -24,7 +24,7 @@ namespace PRIVIVAN.DNL2.Core
 		{
 			try
 			{
-				control.Invoke((Delegate)action);
+				control.Invoke(action);
 			}
 			catch (Exception ex)
 			{
@@ -33,7 +33,7 @@ namespace PRIVIVAN.DNL2.Core
 		}
 		public static IAsyncResult BeginInvoke(this Control control, Action action)
 		{
-			return control.BeginInvoke((Delegate)action);
+			return control.BeginInvoke(action);
 		}
 
 		/// <summary>
