@@ -5,7 +5,7 @@ namespace RenveVo.DataEngine
 {
     public class DataItemExpression_10 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// Big-endian raw from bytes 1 and 2 times 28.9/1024; raw 1024 gives 28.9, raw 512 gives

@@ -5,7 +5,7 @@ namespace RenveVo.DataEngine
 {
     public class DataItemExpression_115 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// Raw 50 gives 5000; raw 1000 gives 100000.

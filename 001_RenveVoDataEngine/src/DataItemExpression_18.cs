@@ -5,7 +5,7 @@ namespace RenveVo.DataEngine
 {
     public class DataItemExpression_18 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// Big-endian raw from bytes 1 and 2 times 5/1024; raw 512 gives 2.5, raw 1023 about 4.995.

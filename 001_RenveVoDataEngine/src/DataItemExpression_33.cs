@@ -5,7 +5,7 @@ namespace RenveVo.DataEngine
 {
     public class DataItemExpression_33 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// Big-endian raw divided by 1000; raw 1500 gives 1.5, the top raw 65535 gives 65.535.

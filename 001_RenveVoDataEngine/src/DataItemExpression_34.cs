@@ -5,7 +5,7 @@ namespace RenveVo.DataEngine
 {
     public class DataItemExpression_34 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// 0.015625 is 1/64; raw 640 from bytes 1 and 2 gives 10, raw 65535 about 1024.

@@ -5,7 +5,7 @@ namespace RenveVo.DataEngine
 {
     public class DataItemExpression_38 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// Raw from bytes 1 and 2 divided by 250000; raw 25000 gives 0.1, raw 65535 about 0.262.

@@ -5,7 +5,7 @@ namespace RenveVo.DataEngine
 {
     public class DataItemExpression_56 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// Bytes 1 and 2 big-endian, multiplied by 1000; raw 5 gives 5000, raw 65535 gives

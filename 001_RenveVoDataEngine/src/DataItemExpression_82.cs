@@ -5,7 +5,7 @@ namespace RenveVo.DataEngine
 {
     public class DataItemExpression_82 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// Bytes 1 and 2 big-endian, times 0.00488; raw 1000 gives 4.88, raw 1024 about 4.997.

@@ -8,7 +8,7 @@ namespace RenveVo.DataEngine
     /// </summary>
     public class DataItemExpression_92 : IDataItemExpression
     {
-        #region IDataItemExpresion Members
+        #region IDataItemExpression Members
 
         /// <summary>
         /// Raw from bytes 1 and 2 (high byte first) times 60; raw 100 gives 6000, raw 65535 gives
