@@ -146,7 +146,7 @@ namespace GarriTec.Data
                 {
                     return new Unit((string)row[1], (string)row[2], (string)row[3], (string)row[4], unitType, null);
                 }
-                else AppLog.Error("The unit type: \"" + (string)row[5] + "\" does not exist for unit \"" + unitName + "\"");
+                else AppLog.Error("The unit type: \"" + row[5] + "\" does not exist for unit \"" + unitName + "\"");
             }
             else if(unitName!="") AppLog.Error("The unit \"" + unitName + "\" does not exist (GetUnit)");
             return null;
@@ -399,8 +399,7 @@ namespace GarriTec.Data
             Assembly dataAssembly = Assembly.LoadFrom(path);
             Type type = dataAssembly.GetType(name);
             // Returns null when the created object does not implement T.
-            T conversion = Activator.CreateInstance(type) as T;
-            return conversion;
+            return Activator.CreateInstance(type) as T;
         }
 
         #region DTC Stuff
@@ -432,10 +431,10 @@ namespace GarriTec.Data
             // known one.
             if (_dataEnums.ContainsKey(enumId))
             {
-                IDictionary<int, string> en = _dataEnums[enumId];
-                if (en.ContainsKey(value))
+                IDictionary<int, string> enumValues = _dataEnums[enumId];
+                if (enumValues.ContainsKey(value))
                 {
-                    return en[value];
+                    return enumValues[value];
                 }
                 else
                 {
@@ -467,8 +466,7 @@ namespace GarriTec.Data
 
         private void CacheDataItemEnums()
         {
-            IList<int> Ids = GetDataEnums();
-            foreach (int id in Ids)
+            foreach (int id in GetDataEnums())
             {
                 _dataEnums[id] = GetEnumValues(id);
             }
