@@ -18,7 +18,7 @@ namespace ToolLib
         {
             
             FileStream fileStreamIn                 = File.OpenRead(source);
-            ICSharpCode.SharpZipLib.Zip.ZipInputStream zipInStream = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(fileStreamIn);
+            ZipInputStream zipInStream = new ZipInputStream(fileStreamIn);
             try
             {
                 if(Directory.Exists(dest)==false)
@@ -32,7 +32,7 @@ namespace ToolLib
                 {
                     destRoot += Path.DirectorySeparatorChar;
                 }
-                ICSharpCode.SharpZipLib.Zip.ZipEntry entry;
+                ZipEntry entry;
                 while ((entry = zipInStream.GetNextEntry()) != null)
                 {
                     // An entry name that climbs out of dest with ".." is silently skipped rather than
@@ -109,14 +109,8 @@ namespace ToolLib
         public static Stream CreateZip(string zipFile)
         {
     
-            FileStream fs=null;
-            if (fs == null)
-            {
-                fs = File.Open(zipFile, FileMode.Create);
-            }
-            ZipOutputStream zipOutput = new ZipOutputStream(fs);
-            
-            return zipOutput;
+            FileStream fs = File.Open(zipFile, FileMode.Create);
+            return new ZipOutputStream(fs);
         }
         /// <summary>
         /// close the zip
