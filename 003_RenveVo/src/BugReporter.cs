@@ -52,7 +52,7 @@ namespace RenveVo
             }
         }
 
-        public static void UploadNewBugReportPort()
+        public static void UploadNewBugReport()
         {
             string savePath = Path.Combine(UserDataPath, "BugReport-" + Guid.NewGuid().ToString() + ".zip");
             CreateBugReport(savePath);

@@ -94,7 +94,7 @@ namespace RenveVo
                 string result = "The bug report was sent.";
                 try
                 {
-                    BugReporter.UploadNewBugReportPort();
+                    BugReporter.UploadNewBugReport();
                 }
                 catch (Exception ex)
                 {
