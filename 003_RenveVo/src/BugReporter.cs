@@ -25,11 +25,10 @@ namespace RenveVo
         {
             get
             {
-                string installInfo = Path.Combine(
+                return Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), 
                     "FentanexMotors", 
                     "DiagnosticTool");
-                return installInfo;
             }
         }
 
@@ -126,7 +125,7 @@ namespace RenveVo
                         foreach(var f in Directory.EnumerateFiles(dir))
                         {
                             string inZip = Path.GetFileName(f);
-                            if (inZip.StartsWith($"flash-"))
+                            if (inZip.StartsWith("flash-"))
                                 ZipFile.Add(zip, f, Path.GetFileName(f));
                         }
                     }
