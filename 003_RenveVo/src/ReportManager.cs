@@ -104,9 +104,9 @@ namespace RenveVo
                         // The renderer calls CreateStream once per page, filling _streams in page
                         // order.
                         localReport.Render("Image", deviceInfo, CreateStream, out warnings);
-                        foreach (Warning report_warning in warnings)
+                        foreach (Warning warning in warnings)
                         {
-                            Program.Log.Debug("Print warning received: " + report_warning.Message);
+                            Program.Log.Debug("Print warning received: " + warning.Message);
                         }
                         // Each page stream is rewound so Metafile can read it from the start.
                         foreach (Stream singlePageStream in _streams)
@@ -116,12 +116,12 @@ namespace RenveVo
 
                         PrintIt();
                     }
-                    catch (Exception e2)
+                    catch (Exception ex)
                     {
-                        Program.Log.ErrorException("An error has occurred while printing the report.", e2);
+                        Program.Log.ErrorException("An error has occurred while printing the report.", ex);
                         PRIVIVANMessageBox.Show("An error has occurred while printing the report. " +
                                            "<br /><hr /><span style=\"color:maroon;font-style:italic;font-weight:bold\">"
-                                           + e2.Message + "</span>", PRIVIVANMessageBox.PRIVIVANMessageBoxButton.Ok);
+                                           + ex.Message + "</span>", PRIVIVANMessageBox.PRIVIVANMessageBoxButton.Ok);
                     }
                 }, null);
                 return true;
