@@ -91,11 +91,11 @@ namespace RenveVo
         /// Maps each fingerprint item to its backing array, so callers can loop over the items
         /// instead of naming the properties.
         /// </summary>
-        public byte[] this[WebTool.ECUIDItem i]
+        public byte[] this[WebTool.ECUIDItem item]
         {
             get
             {
-                switch (i)
+                switch (item)
                 {
                     case ECUIDItem.FpBootBlifCu:
                         return fp_boot_blif_cu;
@@ -117,7 +117,7 @@ namespace RenveVo
             // can store an array of a different size.
             set
             {
-                switch (i)
+                switch (item)
                 {
                     case ECUIDItem.FpBootBlifCu:
                         fp_boot_blif_cu = value;
