@@ -1,8 +1,6 @@
 namespace RenveVo
 {
     using System;
-    using C = WebTool.Clients;
-    using TCG = WebTool.TroubleCodeGroup;
 
     /// <summary>
     /// Defines the <see cref="TroubleCode" />
