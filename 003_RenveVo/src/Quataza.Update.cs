@@ -218,7 +218,7 @@ namespace RenveVo
                     {
 
                         // Check status
-                        string status = statusElements.First().Attribute("result").Value.ToString();
+                        string status = statusElements.First().Attribute("result").Value;
                         string reason = statusElements.First().Value;
 
                         Program.Log.Info("Update status: " + status + " Reason: " + reason);
