@@ -10,7 +10,7 @@ namespace RenveVo
     {
         private Func<IEnumerable<ReportParameter>> _updateParametersFunc;
         private Func<IEnumerable<ReportDataSource>> _updateDataSourcesFunc;
-        private Func<ReportDefinition, XDocument> _uploadFunc;
+        private Func<ReportDefinition, XDocument> _convertToXmlFunc;
         private IEnumerable<ReportDataSource> _dataSources;
         private IEnumerable<ReportParameter> _parameters;
 
@@ -38,7 +38,7 @@ namespace RenveVo
         {
             _updateDataSourcesFunc = updateDataSources;
             _updateParametersFunc = updateParams;
-            _uploadFunc = convertToXml;
+            _convertToXmlFunc = convertToXml;
             Name = "Unnamed Report";
             DisableScreenOnRefresh = true;
             DisplayReportNameOnRefresh = true;
@@ -103,7 +103,7 @@ namespace RenveVo
 
         public XDocument ToXml()
         {
-            return _uploadFunc(this);
+            return _convertToXmlFunc(this);
         }
     }
 }
