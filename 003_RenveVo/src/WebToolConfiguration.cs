@@ -342,8 +342,7 @@ namespace RenveVo
                     // remove everything before the database name in the path
                     currentDb = currentDb.Substring(currentDb.LastIndexOf("\\") + 1);
                     // Replace the name with the new name
-                    currentDb = clrConnectionString.Replace(currentDb, clrNewPath);
-                    return currentDb.ToSecureString();
+                    return clrConnectionString.Replace(currentDb, clrNewPath).ToSecureString();
                 }
             }
             finally
