@@ -333,7 +333,7 @@ namespace RenveVo
                 if (reason == WebTool.ConnectionStateChange.Connected)
                 {
                     SetNavigationEnabled(true);
-                    bool userAdjDisplayed = false;
+                    bool loginScreenShown = false;
 
                     // show info screen by default on connect
                     var screen = PostConnectScreen ?? "ECUIDScreen";
@@ -349,15 +349,15 @@ namespace RenveVo
                         if (!_userAskedForDealerId)
                         {
                             // get user's Id
-                            userAdjDisplayed = AskToLoginForDealerId();
+                            loginScreenShown = AskToLoginForDealerId();
                             // On Yes, the intended screen is passed to the login screen as its
                             // next screen instead of being activated here.
-                            if (userAdjDisplayed)
+                            if (loginScreenShown)
                                 AuthenticateUser(screen);
                         }
                     }
 
-                    if(!userAdjDisplayed)
+                    if(!loginScreenShown)
                         _screenManager.ActivateScreen(screen);
                 }
             });
@@ -402,33 +402,33 @@ namespace RenveVo
         {
             // Apparently, parameterless constructors CAN get parameters added to them after compiling, so
             // it's safer to just be explicit here and avoid searching for the parameterless constructor.
-            ScreenBase senderInstance = new ECUIDScreen();
+            ScreenBase screen = new ECUIDScreen();
             // The button is the key NavigationButton_Click passes as sender. The string is the key
             // used by name lookups, and it must match "ECUIDScreen" in the connect handler,
             // "ConnectScreen" in MainForm_Load and "LoginScreen" in AuthenticateUser.
-            _screenManager.RegisterScreen(senderInstance, senderInstance, buttonECUID, "ECUIDScreen");
+            _screenManager.RegisterScreen(screen, screen, buttonECUID, "ECUIDScreen");
 
-            senderInstance = new ECUProgrammingScreen();
-            _screenManager.RegisterScreen(senderInstance, senderInstance, buttonFlash, "FlashScreen");
+            screen = new ECUProgrammingScreen();
+            _screenManager.RegisterScreen(screen, screen, buttonFlash, "FlashScreen");
 
-            senderInstance = new TroubleCodeScreen();
-            _screenManager.RegisterScreen(senderInstance, senderInstance, buttonDTC, "DTCScreen");
+            screen = new TroubleCodeScreen();
+            _screenManager.RegisterScreen(screen, screen, buttonDTC, "DTCScreen");
 
-            senderInstance = new DataItemScreen();
-            _screenManager.RegisterScreen(senderInstance, senderInstance, buttonData, "DataScreen");
+            screen = new DataItemScreen();
+            _screenManager.RegisterScreen(screen, screen, buttonData, "DataScreen");
 
-            senderInstance = new SpecialFunctionsScreen();
-            _screenManager.RegisterScreen(senderInstance, senderInstance, buttonFunctions, "FunctionsScreen");
+            screen = new SpecialFunctionsScreen();
+            _screenManager.RegisterScreen(screen, screen, buttonFunctions, "FunctionsScreen");
 
-            senderInstance = new SettingsScreen();
-            _screenManager.RegisterScreen(senderInstance, senderInstance, buttonSettings, "SettingsScreen");
+            screen = new SettingsScreen();
+            _screenManager.RegisterScreen(screen, screen, buttonSettings, "SettingsScreen");
 
             // With no button, this screen can only be activated by name.
-            senderInstance = new ConnectScreen();
-            _screenManager.RegisterScreen(senderInstance, senderInstance, "ConnectScreen");
+            screen = new ConnectScreen();
+            _screenManager.RegisterScreen(screen, screen, "ConnectScreen");
 
-            senderInstance = new LoginScreen();
-            _screenManager.RegisterScreen(senderInstance, senderInstance, "LoginScreen");
+            screen = new LoginScreen();
+            _screenManager.RegisterScreen(screen, screen, "LoginScreen");
         }
 
         /// <summary>
@@ -547,24 +547,24 @@ namespace RenveVo
         }
         private void RefreshTitleBarText()
         {
-            var sb = _defaultWindowCaption;
+            var caption = _defaultWindowCaption;
 
             if (WebTool.Instance.Authentication.UserLoggedIn)
             {
-                sb += " - " + WebTool.Instance.Authentication.UserName;
+                caption += " - " + WebTool.Instance.Authentication.UserName;
             }
 
             if (WebTool.Instance.DealerId != "" && WebTool.Instance.DealerId != "0")
             {
-                sb += " (Dealer ID " + WebTool.Instance.DealerId + ")";
+                caption += " (Dealer ID " + WebTool.Instance.DealerId + ")";
             }
 
             // The caption differs only by this suffix, based on the lock state.
             if (!WebTool.Instance.ToolLocked)
-                sb += " [UNLOCKED]";
+                caption += " [UNLOCKED]";
 
             // Login and property-change events may arrive off the UI thread.
-            this.Invoke(() => WindowCaption = sb);
+            this.Invoke(() => WindowCaption = caption);
         }
         private void DisplayLockedOverlayIcon(bool displayed)
         {
