@@ -177,7 +177,7 @@ namespace RenveVo
         {
             // Ids start at 0 and rise by one for each screen constructed. ScreenManager keys
             // screens by them and accepts them as activators.
-            _id = (_nextId);
+            _id = _nextId;
             _nextId++;
         }
 

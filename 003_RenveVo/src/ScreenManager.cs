@@ -79,17 +79,17 @@ namespace RenveVo
             // register only once.
             _screens.Add(screen.Id, screen);
 
-            List<Object> control_list = new List<object>();
+            List<Object> screenActivators = new List<object>();
             // The screen's own Id is its first activator, so a screen number alone activates it.
             // Activators are compared with object.Equals, so a boxed int matches by value.
-            control_list.Add(screen.Id);
+            screenActivators.Add(screen.Id);
 
             foreach (Object obj in activators)
             {
-                control_list.Add(obj);
+                screenActivators.Add(obj);
             }
 
-            _activators.Add(screen.Id, control_list);
+            _activators.Add(screen.Id, screenActivators);
 
             // This is set last so the screen subscribes to ScreenChanged and ScreenReset only
             // after its lookups exist.
@@ -195,8 +195,7 @@ namespace RenveVo
                 // Each screen gets its own clone because a screen replaces its brush on every
                 // invalidation. Only the colours survive that rebuild, and screens registered
                 // later keep their own default.
-                LinearGradientBrush newBrush = brush.Clone() as LinearGradientBrush;
-                item.Value.BackgroundBrush = newBrush;
+                item.Value.BackgroundBrush = brush.Clone() as LinearGradientBrush;
             }
         }
 
@@ -254,7 +253,7 @@ namespace RenveVo
         private ScreenBase FindScreen(Object activator)
         {
             // -1 means not found. Generated ids start at 0, so no screen has it.
-            int screenActivatorsIndex = -1;
+            int screenId = -1;
 
             foreach (KeyValuePair<int, List<Object>> screenActivators in _activators)
             {
@@ -264,23 +263,23 @@ namespace RenveVo
                     // enumerating wins.
                     if (Equals(control, activator))
                     {
-                        screenActivatorsIndex = screenActivators.Key;
+                        screenId = screenActivators.Key;
                         break;
                     }
                 }
 
-                if (screenActivatorsIndex != -1)
+                if (screenId != -1)
                 {
                     break;
                 }
             }
 
-            if (screenActivatorsIndex == -1)
+            if (screenId == -1)
             {
                 return null;
             }
 
-            return _screens[screenActivatorsIndex];
+            return _screens[screenId];
         }
     }
 }
