@@ -148,46 +148,46 @@ namespace RenveVo
 
         public static PRIVIVANMessageBoxResult Show(String text, PRIVIVANMessageBoxButton buttons)
         {
-            var MessageBox = new PRIVIVANMessageBox();
-            MessageBox.DisplayTransparentForm();
-            MessageBox._fadeInStartTime = Environment.TickCount;
+            var messageBox = new PRIVIVANMessageBox();
+            messageBox.DisplayTransparentForm();
+            messageBox._fadeInStartTime = Environment.TickCount;
 
             // Several options share one designer button (Ok, Yes and Retry use buttonOk; Cancel,
             // No and Ignore use buttonCancel), so the order of these checks matters: a later
             // EnableButton call overwrites the text, image and Tag of an earlier one.
             if ((buttons & PRIVIVANMessageBoxButton.Ok) == PRIVIVANMessageBoxButton.Ok)
             {
-                EnableButton(MessageBox, PRIVIVANMessageBoxButton.Ok);
+                EnableButton(messageBox, PRIVIVANMessageBoxButton.Ok);
             }
 
             if ((buttons & PRIVIVANMessageBoxButton.Cancel) == PRIVIVANMessageBoxButton.Cancel)
             {
-                EnableButton(MessageBox, PRIVIVANMessageBoxButton.Cancel);
+                EnableButton(messageBox, PRIVIVANMessageBoxButton.Cancel);
             }
 
             if ((buttons & PRIVIVANMessageBoxButton.Abort) == PRIVIVANMessageBoxButton.Abort)
             {
-                EnableButton(MessageBox, PRIVIVANMessageBoxButton.Abort);
+                EnableButton(messageBox, PRIVIVANMessageBoxButton.Abort);
             }
 
             if ((buttons & PRIVIVANMessageBoxButton.Ignore) == PRIVIVANMessageBoxButton.Ignore)
             {
-                EnableButton(MessageBox, PRIVIVANMessageBoxButton.Ignore);
+                EnableButton(messageBox, PRIVIVANMessageBoxButton.Ignore);
             }
 
             if ((buttons & PRIVIVANMessageBoxButton.No) == PRIVIVANMessageBoxButton.No)
             {
-                EnableButton(MessageBox, PRIVIVANMessageBoxButton.No);
+                EnableButton(messageBox, PRIVIVANMessageBoxButton.No);
             }
 
             if ((buttons & PRIVIVANMessageBoxButton.Retry) == PRIVIVANMessageBoxButton.Retry)
             {
-                EnableButton(MessageBox, PRIVIVANMessageBoxButton.Retry);
+                EnableButton(messageBox, PRIVIVANMessageBoxButton.Retry);
             }
 
             if ((buttons & PRIVIVANMessageBoxButton.Yes) == PRIVIVANMessageBoxButton.Yes)
             {
-                EnableButton(MessageBox, PRIVIVANMessageBoxButton.Yes);
+                EnableButton(messageBox, PRIVIVANMessageBoxButton.Yes);
             }
 
             StringBuilder sBuilder = new StringBuilder();
@@ -199,13 +199,13 @@ namespace RenveVo
             sBuilder.Append(@"</body></html>");
 
             // Mono's browser has no Document to write into, so the page is given as a whole.
-            MessageBox.webBrowserMessage.DocumentText = sBuilder.ToString();
+            messageBox.webBrowserMessage.DocumentText = sBuilder.ToString();
 
-            BeginFadeAnimation(MessageBox);
-            MessageBox.ShowInTaskbar = false;
-            MessageBox.ShowDialog();
-            MessageBox.Dispose();
-            return MessageBox._result;
+            BeginFadeAnimation(messageBox);
+            messageBox.ShowInTaskbar = false;
+            messageBox.ShowDialog();
+            messageBox.Dispose();
+            return messageBox._result;
         }
 
         #endregion
