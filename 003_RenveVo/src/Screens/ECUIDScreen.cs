@@ -132,8 +132,8 @@ namespace RenveVo.Screens
                     aRow.Cells[1].Style.ForeColor = System.Drawing.Color.LightGray;
                 }
 
-                foreach (var aRow in this.dataGridViewEngID.Rows)
-                    ((DataGridViewRow)aRow).Cells[1].Value = ECUID_INVALIDATA;
+                foreach (DataGridViewRow aRow in this.dataGridViewEngID.Rows)
+                    aRow.Cells[1].Value = ECUID_INVALIDATA;
 
                 // update screen status
                 MainForm.Instance.ShowStatusMessage("Reading ECU ID Information");
@@ -281,7 +281,7 @@ namespace RenveVo.Screens
             {
                 // One attempt with a 500 ms timeout per item; this runs on a pool thread, so the
                 // UI stays responsive while it waits.
-                byte[] value = WebTool.Instance.RequestECUId(item, 1, ECUID_TIMEOUT);
+                byte[] value = WebTool.Instance.RequestECUId(item, ECUID_NUMRETRIES, ECUID_TIMEOUT);
                 LogECUIDItem(item, value);
 
                 if (value == null)
@@ -330,7 +330,7 @@ namespace RenveVo.Screens
             try
             {
                 // read item
-                data = WebTool.Instance.RequestECUId(item, 1, ECUID_TIMEOUT);
+                data = WebTool.Instance.RequestECUId(item, ECUID_NUMRETRIES, ECUID_TIMEOUT);
 
                 // place into position (FP item) in finger print
                 var recordSize = this._fingerPrint[0][item].Length;  // find out how many bytes we are reading for the fp item (since item can be larger than a record)
