@@ -221,8 +221,7 @@ namespace RenveVo.DataEngine
             }
 
             // An interval of -1 means the item's own default interval.
-            int inter = interval == -1 ? item.Interval : interval;
-            RequestDataItem(item, inter);
+            RequestDataItem(item, interval == -1 ? item.Interval : interval);
         }
 
         public void StopDataItemRequestByTag(string tag)
@@ -326,7 +325,7 @@ namespace RenveVo.DataEngine
         public void PreloadDataItems(int numberToLoad)
         {
             int numberOfThreads = WebTool.Instance.Configuration.CacheNumThreads; //we use a set number of threads.
-            int SLEEP_TIME = WebTool.Instance.Configuration.CacheSleepTime; //amount to sleep so that CPU is not maxed out if a lot of cores are present
+            int sleepTime = WebTool.Instance.Configuration.CacheSleepTime; //amount to sleep so that CPU is not maxed out if a lot of cores are present
             //We divide the data into equal chunks and preload it using several threads.
             List<DataItemDescriptor> allItems = WebTool.Instance.SelectedEcu.Data.GetAllDataItems();
             // The count is clamped to the items available. Example: with 10 items, 3 threads and a
@@ -350,21 +349,21 @@ namespace RenveVo.DataEngine
             {
                 ThreadPool.QueueUserWorkItem((state) =>
                 {
-                    int li = (int)state;
+                    int threadIndex = (int)state;
 
-                    List<DataItemDescriptor> items = dataItems[li];
+                    List<DataItemDescriptor> items = dataItems[threadIndex];
 
                     for (int j = 0; j < items.Count(); j++)
                     {
                         DataItemDescriptor item = items[j];
 
-                        NativeDataItemDescriptor cathed = WebTool.Instance.Cache.Get<NativeDataItemDescriptor>(item.Id);
-                        if (cathed == null)
+                        NativeDataItemDescriptor cached = WebTool.Instance.Cache.Get<NativeDataItemDescriptor>(item.Id);
+                        if (cached == null)
                         {
                             Program.Log.Trace("Caching data item: " + item.Tag);
                             WebTool.Instance.Cache.Add(item.Id, new NativeDataItemDescriptor(item));
-                            if (SLEEP_TIME != 0)
-                                Thread.Sleep(li + SLEEP_TIME);
+                            if (sleepTime != 0)
+                                Thread.Sleep(threadIndex + sleepTime);
                         }
                     }
                 }, i);
@@ -507,9 +506,9 @@ namespace RenveVo.DataEngine
                                        select item.Value)
                                   select packet;
 
-                // match is 1 only when this item is the last one still requesting its packet. It
+                // lastForPacket is true only when this item is the last one still requesting its packet. It
                 // is counted before the item is removed, so the count includes the item itself.
-                int match = packetMatch.Count() == 1 ? 1 : 0;
+                bool lastForPacket = packetMatch.Count() == 1;
                 this._requestedDataItems.Remove(request.Descriptor.Id);
                 this._itemsRequested.Remove(request.Descriptor.Tag);
                 Log.Info("Stop data request: " + request.Descriptor.Tag);
@@ -521,7 +520,7 @@ namespace RenveVo.DataEngine
                         WebTool.Instance.SelectedEcu.Data.GetDataItemByTagName(request.Descriptor.Tag)));
                 }
 
-                if (match != 0)
+                if (lastForPacket)
                 {//We should not bother continuing with the packet request (this should not be doubled)
                     PacketRequest pr = _requestedPackets[request.Descriptor.PacketId];
                     _requestedPackets.Remove(pr.Descriptor.Id);
@@ -837,7 +836,7 @@ namespace RenveVo.DataEngine
             {
                 try
                 {
-                    var f = from p in _packetFilters.Cast<KeyValuePair<int, PacketRequest>>() where p.Value == packet select p;
+                    var f = from p in _packetFilters where p.Value == packet select p;
                     if (f.Count() > 0)
                     {
                         // A CAN id of 0 is written to the slot to turn its filter off before the
@@ -1025,7 +1024,7 @@ namespace RenveVo.DataEngine
                 int startTicks = Environment.TickCount;
                 try
                 {
-                    ((CANEngine)_engine).Send((short)0x500, request.Descriptor.Message);
+                    _engine.Send(0x500, request.Descriptor.Message);
                 }
                 catch (Exception ex)
                 {
@@ -1058,9 +1057,9 @@ namespace RenveVo.DataEngine
             else if (packet is Iso15765Packet)
             {
                 Iso15765Packet p = packet as Iso15765Packet;
-                stdId = (short)p.Source;
+                stdId = p.Source;
                 payload = new byte[p.Payload.Length + 1];
-                payload[0] = (byte)p.Service;
+                payload[0] = p.Service;
 
                 Array.Copy(p.Payload, 0, payload, 1, p.Payload.Length);
             }
