@@ -52,23 +52,23 @@ namespace RenveVo
                 List<string> additionalRefs = new List<string>();
 
                 CodeDomProvider compiler = CodeDomProvider.CreateProvider("CSharp");
-                CompilerParameters compilerParames = new CompilerParameters();
+                CompilerParameters compilerParameters = new CompilerParameters();
                 string assemblyLocation = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "ToolLib.dll");
-                compilerParames.ReferencedAssemblies.Add("System.dll");
-                compilerParames.ReferencedAssemblies.Add(assemblyLocation);
+                compilerParameters.ReferencedAssemblies.Add("System.dll");
+                compilerParameters.ReferencedAssemblies.Add(assemblyLocation);
 
                 foreach (string addRef in additionalRefs)
                 {
-                    compilerParames.ReferencedAssemblies.Add(addRef);
+                    compilerParameters.ReferencedAssemblies.Add(addRef);
                 }
 
-                compilerParames.GenerateInMemory = false;
-                compilerParames.TreatWarningsAsErrors = true;
+                compilerParameters.GenerateInMemory = false;
+                compilerParameters.TreatWarningsAsErrors = true;
 
-                compilerParames.OutputAssembly = "DDI.dll";
-                compilerParames.CompilerOptions = "/target:library";
-                compilerParames.GenerateExecutable = false;
-                CompilerResults res = compiler.CompileAssemblyFromSource(compilerParames, cs.ToString());
+                compilerParameters.OutputAssembly = "DDI.dll";
+                compilerParameters.CompilerOptions = "/target:library";
+                compilerParameters.GenerateExecutable = false;
+                CompilerResults res = compiler.CompileAssemblyFromSource(compilerParameters, cs.ToString());
 
                 if (res.Errors.HasErrors)
                 {
