@@ -45,7 +45,6 @@ namespace RenveVo.DynamicExpression
         {
             MethodInfo delMethodInfo = typeof(DelegateType).GetMethod("Invoke");
             Type returnType = delMethodInfo.ReturnType;
-            List<Type> camParams = new List<Type>();
 
             StringBuilder paramList = new StringBuilder();
             foreach (ParameterInfo info in delMethodInfo.GetParameters())
@@ -59,15 +58,13 @@ namespace RenveVo.DynamicExpression
                 paramList.Remove(paramList.Length - 1, 1);
             }
 
-            DynamicExpression<DelegateType> expressionCallback = new DynamicExpression<DelegateType>(
+            return new DynamicExpression<DelegateType>(
                         expression,
                         namespaceName,
                         returnType,
                         paramList.ToString(),
                         usingStatements,
                         references);
-
-            return expressionCallback;
         }
     }
 }
