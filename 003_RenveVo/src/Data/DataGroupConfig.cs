@@ -112,19 +112,19 @@ namespace RenveVo.Data
 
             foreach (KeyValuePair<string, DataGroup> groupItem in _dataGroups)
             {
-                XElement DataGroupElement = new XElement("datagroup",
+                XElement dataGroupElement = new XElement("datagroup",
                             new XAttribute("name", groupItem.Value.Name),
                             new XAttribute("readonly", groupItem.Value.ReadOnly.ToString().ToLower()),
                             new XAttribute("ecu", WebTool.Instance.SelectedEcu.Descriptor.Name));
                 
                 foreach (DataItem dataItem in groupItem.Value.DataItems)
                 {
-                    DataGroupElement.Add(
+                    dataGroupElement.Add(
                         new XElement("dataitem",
                             new XAttribute("tagname", dataItem.TagName)));
                 }
                 
-                rootContent.Add(DataGroupElement);
+                rootContent.Add(dataGroupElement);
             }
 
 
