@@ -104,10 +104,10 @@ namespace RenveVo
                 var calibration = new HexFile();
 
                 // Pre-populate the image with default erase value
-                uint last_addr = HexFile.FindLargestAddress(filename) - 0x20000;
+                uint pageLength = HexFile.FindLargestAddress(filename) - 0x20000;
                 // Addresses that the hex file does not cover keep 0xFF, the erased value, so the
                 // transfer sends a contiguous block.
-                calibration.AddPage(new MemoryPage(0x20000, last_addr, 0xFF));
+                calibration.AddPage(new MemoryPage(0x20000, pageLength, 0xFF));
 
                 // Read the target section of the source file, overwriting the calpage area
                 calibration.LoadFile(filename);
@@ -139,8 +139,8 @@ namespace RenveVo
             _currentCalibrationOffset = 0;
 
             // Hack to show sent and received data
-            ((IComLink)WebTool.Instance.Device).DataReceived += Device_DataReceived;
-            ((IComLink)WebTool.Instance.Device).DataSent += Device_DataSent;
+            WebTool.Instance.Device.DataReceived += Device_DataReceived;
+            WebTool.Instance.Device.DataSent += Device_DataSent;
 
             // Hack to show Engine PGNs:
             WebTool.Instance.Engine.PacketReceived += Engine_PacketReceived;
@@ -238,8 +238,8 @@ namespace RenveVo
             {
                 Program.FlashLog.ErrorException( "Failed to read VIN.", e);
                 // Write dummy data, to preserve backwards compatibility with the Windows tool.
-                const string disposition = "00000000000000000";
-                _vin = Encoding.Default.GetBytes(disposition);
+                const string dummyVin = "00000000000000000";
+                _vin = Encoding.Default.GetBytes(dummyVin);
             }
         }
 
@@ -445,8 +445,8 @@ namespace RenveVo
                 _reflashProgress = 100.0f;
             }
 
-            ((IComLink)WebTool.Instance.Device).DataReceived -= Device_DataReceived;
-            ((IComLink)WebTool.Instance.Device).DataSent -= Device_DataSent;
+            WebTool.Instance.Device.DataReceived -= Device_DataReceived;
+            WebTool.Instance.Device.DataSent -= Device_DataSent;
             WebTool.Instance.Engine.PacketReceived -= Engine_PacketReceived;
 
             Program.RemoveOldFlashLogFiles();
