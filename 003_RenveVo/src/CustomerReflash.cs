@@ -123,9 +123,9 @@ namespace RenveVo
 
                     return true;
                 }
-                catch (Exception ex1)
+                catch (Exception ex)
                 {
-                    Program.Log.DebugException("", ex1);
+                    Program.Log.DebugException("", ex);
                     this._ecuid.CalibrationID = "";
 
                     return true;
@@ -145,20 +145,20 @@ namespace RenveVo
         public FlashServiceReturnCode GetAvailableCalibrations(IList<Calibration> cals)
         {
             string reloadFilter = _ecuid.BadCalibration ? "false" : "true";
-            string[] dtcs = WebTool.Instance.ReflashService.GetCalFilenames(WebTool.Instance.Authentication.SessionId, 
+            string[] response = WebTool.Instance.ReflashService.GetCalFilenames(WebTool.Instance.Authentication.SessionId, 
                 _ecuid.CalibrationID, reloadFilter);
 
-            FlashServiceReturnCode result = WebServiceHelpers.GetFlashServiceResponse(dtcs);
+            FlashServiceReturnCode result = WebServiceHelpers.GetFlashServiceResponse(response);
 
             if (result == FlashServiceReturnCode.OK)
             {
-                int arraySize = (dtcs.Length - 1) / 2;
+                int arraySize = (response.Length - 1) / 2;
 
                 for (int i = 1; i < arraySize * 2 + 1; i += 2)
                 {
-                    if (!String.IsNullOrEmpty(dtcs[i]))
+                    if (!String.IsNullOrEmpty(response[i]))
                     {
-                        cals.Add(new Calibration(dtcs[i], "", dtcs[i + 1]));
+                        cals.Add(new Calibration(response[i], "", response[i + 1]));
                     }
                 }
             }
@@ -187,15 +187,15 @@ namespace RenveVo
 
             string vin = (this._ecuid.VIN == null) ? "Empty" : this._ecuid.VIN;
 
-            string[] array = WebTool.Instance.ReflashService.ReflashBegin(WebTool.Instance.Authentication.SessionId,
+            string[] response = WebTool.Instance.ReflashService.ReflashBegin(WebTool.Instance.Authentication.SessionId,
                 vin, engineHours, _ecuid.CalibrationID, CalibrationToProgram.Name);
 
-            if (WebServiceHelpers.GetFlashServiceResponse(array) == FlashServiceReturnCode.OK)
+            if (WebServiceHelpers.GetFlashServiceResponse(response) == FlashServiceReturnCode.OK)
             {
-                _reflashToken = array[1];
+                _reflashToken = response[1];
             }
 
-            return WebServiceHelpers.GetFlashServiceResponse(array);
+            return WebServiceHelpers.GetFlashServiceResponse(response);
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace RenveVo
             try
             {
                 // Always try to call this, even if it fails client side. Otherwise reflash lock gets left hanging open.
-                returnCode = (FlashServiceReturnCode)WebTool.Instance.ReflashService.ReflashComplete(
+                returnCode = WebTool.Instance.ReflashService.ReflashComplete(
                 WebTool.Instance.Authentication.SessionId, _reflashToken, state, errorMessage);
 
                 if (returnCode != FlashServiceReturnCode.OK)
@@ -281,9 +281,8 @@ namespace RenveVo
                 2, 300), 0, buffer, 0, buffer.Length);
             ushort bigRawValue = (ushort)((buffer[0] << 8) + buffer[1]);
             float engineHoursCount = bigRawValue * 0.1F;
-            string engineHoursRounded = engineHoursCount.ToString();
 
-            return engineHoursRounded;
+            return engineHoursCount.ToString();
         }
 
         private string GetLastCalIdFromFingerprint(ref int recNum)
