@@ -71,7 +71,7 @@ namespace RenveVo
             if (fill != 0x00)
             {
                 for (uint i = 0; i < len; ++i)
-                    data[(int)i] = fill;
+                    data[i] = fill;
             }
         }
     }

@@ -109,7 +109,7 @@ namespace RenveVo
             StringBuilder sb = new StringBuilder();
             // Each S3 line carries at most 20 data bytes. A 45-byte page gives two full lines and
             // a 5-byte last line.
-            byte numBytesPerLine = (byte)20;
+            byte numBytesPerLine = 20;
             int lastLineOffset = 0;
 
             // build the complete 20-byte line for each line.
@@ -288,14 +288,14 @@ namespace RenveVo
         private static byte AscForByte(byte ascii)
         {
             // Only digits and uppercase A to F are accepted, so lowercase hex throws.
-            if ((ascii >= (byte)'0') && (ascii <= (byte)'9'))
+            if ((ascii >= '0') && (ascii <= '9'))
             {
-                return (byte)(ascii - (byte)'0');
+                return (byte)(ascii - '0');
             }
-            else if ((ascii >= (byte)'A') && (ascii <= (byte)'F'))
+            else if ((ascii >= 'A') && (ascii <= 'F'))
             {
                 // '7' is 0x37, so 'A' (0x41) minus it gives 10.
-                return (byte)(ascii - (byte)'7');
+                return (byte)(ascii - '7');
             }
 
             throw new Exception("Invalid character detected.");
