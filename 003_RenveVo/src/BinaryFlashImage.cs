@@ -235,11 +235,11 @@ namespace RenveVo
             // Get the last S3 type record
             string s3_record = currentRecord.ToString();
 
-            uint LineLength = uint.Parse(s3_record.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
-            uint StartAddr = uint.Parse(s3_record.Substring(2, 8), System.Globalization.NumberStyles.HexNumber);
-            uint data_length_bytes = LineLength - 5;
+            uint lineLength = uint.Parse(s3_record.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+            uint startAddress = uint.Parse(s3_record.Substring(2, 8), System.Globalization.NumberStyles.HexNumber);
+            uint data_length_bytes = lineLength - 5;
 
-            return (StartAddr) + data_length_bytes;
+            return startAddress + data_length_bytes;
         }
         #endregion UTILITY METHODS
     }

@@ -97,21 +97,21 @@ namespace RenveVo
             // Trailing line breaks after the last record are collected into the buffer too. The scan
             // steps back one character at a time, so it finds the marker whatever the line ends
             // and lengths are.
-            int total_num_characters = file_bytes.Length - 2;
+            int position = file_bytes.Length - 2;
 
             while (true)
             {
-                if (total_num_characters < 0) { throw new InvalidDataException("The file holds no S3 record."); }
-                line = file_bytes[total_num_characters].ToString() + file_bytes[total_num_characters + 1].ToString();
-                total_num_characters -= 1;
+                if (position < 0) { throw new InvalidDataException("The file holds no S3 record."); }
+                line = file_bytes[position].ToString() + file_bytes[position + 1].ToString();
+                position -= 1;
                 if (line == "S3") { break; }
                 s.Insert(0, line[1]);
             }
 
-            string q = s.ToString();
-            uint byte_count = uint.Parse(q.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+            string record = s.ToString();
+            uint byte_count = uint.Parse(record.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
 
-            uint addr = uint.Parse(q.Substring(2, 8), System.Globalization.NumberStyles.HexNumber);
+            uint addr = uint.Parse(record.Substring(2, 8), System.Globalization.NumberStyles.HexNumber);
 
             // The count field here is the S3 byte count, which covers 4 address bytes, data and
             // checksum.
