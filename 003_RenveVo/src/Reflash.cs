@@ -198,7 +198,7 @@ namespace RenveVo
 
         private void DoPostProgrammingActions()
         {
-            WebTool.Instance.ResetECU(1, REQUEST_TIMEOUT);
+            WebTool.Instance.ResetECU(REQUEST_RETRIES, REQUEST_TIMEOUT);
             Status(3.0f, "Begin Post Programming");
 
             Status(1.0f, "Post Programming Complete");
@@ -232,7 +232,7 @@ namespace RenveVo
             try
             {
                 // Falls back to seventeen ASCII '0' characters when the read fails.
-                _vin = WebTool.Instance.RequestECUId(WebTool.ECUIDItem.NVMYVin, 1, REQUEST_TIMEOUT);
+                _vin = WebTool.Instance.RequestECUId(WebTool.ECUIDItem.NVMYVin, REQUEST_RETRIES, REQUEST_TIMEOUT);
             }
             catch (Exception e)
             {
@@ -246,7 +246,7 @@ namespace RenveVo
         private void WriteCalibration()
         {
             // This request will signal the ECU that we are about to transfer the calibration
-            WebTool.Instance.RequestDownloadService(1, REQUEST_TIMEOUT, _calibration.Pages[0].StartAddress,
+            WebTool.Instance.RequestDownloadService(REQUEST_RETRIES, REQUEST_TIMEOUT, _calibration.Pages[0].StartAddress,
                                                     _calibration.Pages[0].Length);
 
             // Transfer in chunks until the entire calibration is transmitted.
@@ -256,7 +256,7 @@ namespace RenveVo
             }
 
             // Tell the ECU that the calibration transmission is complete:
-            WebTool.Instance.RequestTransferExit(1, REQUEST_TIMEOUT);
+            WebTool.Instance.RequestTransferExit(REQUEST_RETRIES, REQUEST_TIMEOUT);
         }
 
         private void WriteFingerprint_fp_calib_blif_cu()
@@ -282,7 +282,7 @@ namespace RenveVo
 
                 // Write to the module:
                 WebTool.Instance.WriteDataByLocalId(
-                    WebTool.RecordLocalIdentifier.fp_calib_blif_cu, 1, REQUEST_TIMEOUT, fpCalib);
+                    WebTool.RecordLocalIdentifier.fp_calib_blif_cu, REQUEST_RETRIES, REQUEST_TIMEOUT, fpCalib);
                 Status(1.0f, "(FP) Calibration ID Written");
             }
             catch (NackException e)
@@ -319,7 +319,7 @@ namespace RenveVo
 
                 // Write 8 bytes
                 WebTool.Instance.WriteDataByLocalId(
-                    WebTool.RecordLocalIdentifier.fp_calib_naming_blif_cu, 1, REQUEST_TIMEOUT, fpCalibNaming);
+                    WebTool.RecordLocalIdentifier.fp_calib_naming_blif_cu, REQUEST_RETRIES, REQUEST_TIMEOUT, fpCalibNaming);
                 Status(1.0f, "(FP) Calibration Name Written");
             }
             catch (NackException e)
@@ -354,7 +354,7 @@ namespace RenveVo
 
                 // Write 4 bytes
                 WebTool.Instance.WriteDataByLocalId(
-                    WebTool.RecordLocalIdentifier.fp_enghour_blif_cu, 1, REQUEST_TIMEOUT, fpEnginehours);
+                    WebTool.RecordLocalIdentifier.fp_enghour_blif_cu, REQUEST_RETRIES, REQUEST_TIMEOUT, fpEnginehours);
                 Status(1.0f, "(FP) Engine Hours Written");
             }
             catch (NackException e)
@@ -371,28 +371,28 @@ namespace RenveVo
         {
             Status(1.0f, "Erasing Code");
             return WebTool.Instance.StartRoutineByLocalId(
-                WebTool.StartRoutineByLocalId_RoutineId.EraseCode, 1, REQUEST_TIMEOUT, new byte[0]);
+                WebTool.StartRoutineByLocalId_RoutineId.EraseCode, REQUEST_RETRIES, REQUEST_TIMEOUT, new byte[0]);
         }
 
         private byte[] EraseData()
         {
             Status(1.0f, "Erasing Data");
             return WebTool.Instance.StartRoutineByLocalId(
-                WebTool.StartRoutineByLocalId_RoutineId.EraseData, 1, REQUEST_TIMEOUT, new byte[0]);
+                WebTool.StartRoutineByLocalId_RoutineId.EraseData, REQUEST_RETRIES, REQUEST_TIMEOUT, new byte[0]);
         }
 
         private byte[] CheckReprogrammingDepends()
         {
             Status(0.5f, "Checking Reprogramming Dependencies");
             return WebTool.Instance.StartRoutineByLocalId(
-                WebTool.StartRoutineByLocalId_RoutineId.CheckReprogrammingDependencies, 1, REQUEST_TIMEOUT, new byte[0]);
+                WebTool.StartRoutineByLocalId_RoutineId.CheckReprogrammingDependencies, REQUEST_RETRIES, REQUEST_TIMEOUT, new byte[0]);
         }
 
         private byte[] ReportProgrammingStatus()
         {
             Status(0.5f, "Reporting Programming Status");
             return WebTool.Instance.StartRoutineByLocalId(
-                WebTool.StartRoutineByLocalId_RoutineId.ReportReprogStatus, 1, REQUEST_TIMEOUT, new byte[0]);
+                WebTool.StartRoutineByLocalId_RoutineId.ReportReprogStatus, REQUEST_RETRIES, REQUEST_TIMEOUT, new byte[0]);
         }
 
         private bool ValidateProgrammingReport(byte[] response)
@@ -413,7 +413,7 @@ namespace RenveVo
             var packetPayload = new byte[chunkSize];
 
             Array.Copy(_calibration.Pages[0].Data, _currentCalibrationOffset, packetPayload, 0, chunkSize);
-            WebTool.Instance.TransferDataRequest(1, REQUEST_TIMEOUT, packetPayload);
+            WebTool.Instance.TransferDataRequest(REQUEST_RETRIES, REQUEST_TIMEOUT, packetPayload);
 
             _currentCalibrationOffset += chunkSize;
             Status(_progressPerPacket, "Data Transfer");
